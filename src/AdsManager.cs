@@ -1,0 +1,40 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Advertisements;
+
+public class AdsManager : MonoBehaviour {
+	private bool shownAds = false; //広告表示の確認用
+	private void Awake()
+	{
+        //iOSの場合
+        if (Application.platform == RuntimePlatform.IPhonePlayer) {
+			Advertisement.Initialize("YOUR_IOS_GAME_ID");
+		}
+        //Androidの場合
+        else if (Application.platform == RuntimePlatform.Android) {
+			Advertisement.Initialize("YOUR_ANDROID_GAME_ID");
+		}
+	}
+	public bool isAdsReady()
+	{
+		return Advertisement.IsReady();
+	}
+    //広告表示設定
+    public IEnumerator ShowAds() {
+        // Reset first, so a true value left over from an earlier ad does not end the wait at once.
+        shownAds = false;
+        var options = new ShowOptions {
+            resultCallback = HandleShowResult
+        };
+        Advertisement.Show(options);
+        yield return new WaitUntil (() => true == shownAds);
+    }
+    //広告表示後の動作
+    void HandleShowResult(ShowResult result) {
+        // Only a Finished result sets the flag that ShowAds waits on.
+        if (result == ShowResult.Finished) {
+            shownAds = true;
+        }
+    }
+}

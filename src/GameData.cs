@@ -1,0 +1,29 @@
+using System;
+
+[Serializable]
+public class GameData {
+	public WeekDay weekDay;
+	public AllCharacterList nextBattle;
+	public int days;
+	public bool downFlag;
+	public GameData() {
+		this.nextBattle = AllCharacterList.ROKURO;
+		this.weekDay = WeekDay.Sun;
+		this.days = 365;
+		this.downFlag = false;
+	}
+	public void AddWeekDay() {
+		int weekDayNumber = (int)weekDay;
+		if (6 <= weekDayNumber) {
+			weekDay = WeekDay.Mon;
+			return;
+		}
+		weekDay = (WeekDay)(weekDayNumber + 1);
+	}
+	public void SubDay() {
+		this.days--;
+	}
+	public void ResetDays() {
+		this.days = 366;
+	}
+}

@@ -1,0 +1,4 @@
+public static class MainParamExt
+{
+    public static int Count = 5;
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+using System.IO;
+using System.Text;
+using MsgPack;
+
+public class SaveDataWriter : SaveDataBase 
+{
+	/// <summary>
+	/// Overwrites the slot file with a new random IV on each save. The write order has to match
+	/// SaveDataReader.Read.
+	/// </summary>
+	public static void Write(SaveData gameData, int dataNum)
+	{
+		var SD = packer.Pack(gameData);
+
+		// 暗号文作成
+		string iv;
+		byte[] encryptedBytes;
+		SaveDataBase.EncryptAES(SD, out iv, out encryptedBytes);
+		byte[] iv_bytes = Encoding.UTF8.GetBytes(iv);
+
+		// ファイルに書く確認
+		string path = (dataPath + dataNum + ".dat");
+		var fs = new FileStream(path, FileMode.Create, FileAccess.Write);
+		var writer = new BinaryWriter(fs);
+		{
+			// 初期化ベクトル書き込み
+			writer.Write(iv_bytes.Length);
+			writer.Write(iv_bytes);
+
+			// 暗号データを書く
+			writer.Write(encryptedBytes.Length);
+			writer.Write(encryptedBytes);
+		}
+		fs.Close();
+		Debug.Log("Data Saved : " + dataPath + dataNum + ".dat");
+	}
+}

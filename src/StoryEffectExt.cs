@@ -1,0 +1,34 @@
+using UnityEngine;
+ 
+internal static class StoryEffectExt {
+
+	// エフェクトのパスを定義する
+	private static string dirPath = "Prefabs/Effects/";
+
+	/// <summary>
+	/// The position is the StoryEffect value, so index 0 must stay "Hanabi".
+	/// </summary>
+	private static string[] strArr = {
+		"Hanabi"
+	};
+
+	public static string GetPath(this StoryEffect effect)
+	{
+		return dirPath + effect.ToString();
+	}
+
+	/// <summary>
+	/// Does not replace Enum.ToString; GetPath calls the extension method explicitly. An
+	/// out-of-range value gives an empty name, so the path becomes just the directory.
+	/// </summary>
+	public static string ToString(this StoryEffect effect)
+	{
+		for (int i = 0; i < strArr.Length; i++) {
+			if ((int)effect == i) {
+				return strArr [i];
+			}
+		}
+
+		return string.Empty;
+	}
+}

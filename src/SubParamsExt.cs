@@ -1,0 +1,4 @@
+public static class SubParamsExt
+{
+    public static int Count = 9;
+}
