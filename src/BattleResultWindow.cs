@@ -27,7 +27,7 @@ public class BattleResultWindow : MonoBehaviour {
 			expText.text = allExp.ToString();
 			SoundManager.instance.PlaySE(SeBattleList.Select);
 			yield return new WaitForSeconds(0.5f);
-			if (battleResults.Count == enemyNum && battleResults[battleResults.Count - 1].result == BattleResult.CombatResult.Perfect) {
+			if (battleResults.Count == enemyNum && battleResults[battleResults.Count - 1].result == WinLose.Win) {
 				yield return new WaitForSeconds(0.5f); 
 				perfectWin.gameObject.SetActive(true);
 				perfectWin.GetComponent<Animator>().Play("Show", -1, 0f);

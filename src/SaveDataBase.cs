@@ -132,11 +132,14 @@ public class SaveDataBase
 
 		// decrypt
 		using (MemoryStream msEncrypt = new MemoryStream(src)) {
-			// Only one Read call is made, and its return count is not checked, so dst keeps
-			// trailing zero bytes after the plaintext.
+			// Reads until the stream ends, since one Read call may stop before the last block; dst
+			// keeps trailing zero bytes after the plaintext.
 			using (CryptoStream csEncrypt = new CryptoStream(msEncrypt, encryptor, CryptoStreamMode.Read)) {
 				// 復号した内容を読む
-				csEncrypt.Read(dst, 0, src.Length);
+				int read = 0, n;
+				while (read < src.Length && (n = csEncrypt.Read(dst, read, src.Length - read)) > 0) {
+					read += n;
+				}
 			}
 		}
 	}

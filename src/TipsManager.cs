@@ -70,8 +70,8 @@ public class TipsManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Any running hint is cleared first, so only one typing loop runs at a time. showOnceFlag is
-	/// not passed on, and the hint loops.
+	/// Any running hint is cleared first, so only one typing loop runs at a time. With showOnceFlag
+	/// the hint is typed once, else it loops.
 	/// </summary>
 	public void SetTips(string[] setStrings, bool showOnceFlag = false) {
 		if (storyData.IsNotHeroin()) {
@@ -80,7 +80,7 @@ public class TipsManager : MonoBehaviour {
 		HideText ();
 		tips.gameObject.SetActive (true);
 		tipsStrings = setStrings;
-		ShowTips (false);
+		ShowTips (showOnceFlag);
 	}
 	public void SetTips(TrainingTips trainingTips, bool showOnce = false) {
 		SetTips(trainingTips.GetTips(), showOnce);

@@ -1,0 +1,3 @@
+// Stand-in for UnityEngine.SocialPlatforms: the code only names the namespace.
+namespace UnityEngine.SocialPlatforms {
+}
