@@ -152,14 +152,16 @@ public static class Program {
 				if (text != null && !string.IsNullOrEmpty(text.text)) {
 					output.WriteLine(PathOf(g.gameObject) + ": " + text.text.Replace("\n", "\\n"));
 				} else if (image != null && image.sprite != null) {
-					output.WriteLine(PathOf(g.gameObject) + ": [" + image.sprite.name + "]");
+					// A sprite made in code has no name of its own: its texture's file name tells it.
+					string name = image.sprite.name != "" || image.sprite.texture == null ? image.sprite.name : image.sprite.texture.name;
+					output.WriteLine(PathOf(g.gameObject) + ": [" + name + "]");
 				}
 			}
 		}
 		if (SoundManager.instance != null) {
 			foreach (AudioSource source in SoundManager.instance.GetComponents<AudioSource>()) {
 				if (source.loop && source.isPlaying && source.clip != null) {
-					output.WriteLine("BGM: " + source.clip.name);
+					output.WriteLine("BGM: " + source.clip.name + " (volume " + source.volume.ToString(CultureInfo.InvariantCulture) + ")");
 				}
 			}
 		}

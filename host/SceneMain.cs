@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
-using CharacterDefinition;
-using StoryEnums;
 
 /// <summary>
 /// The main scene: GameManager and the managers every screen finds, the title with its menu, load
@@ -141,7 +139,7 @@ public static partial class Scene {
 	static void MainSprites() {
 		CharacterSprites characters = Kit.Obj("CharacterSprites").AddComponent<CharacterSprites>();
 		characters.normalSprites = EnumSprites(typeof(AllCharacterList), characters.normalSprites.Length);
-		characters.downSprites = EnumSprites(typeof(AllCharacterList), characters.downSprites.Length);
+		characters.downSprites = EnumSprites(typeof(AllCharacterList), characters.normalSprites.Length);
 		BackGroundSprites backgrounds = Kit.Obj("BackGroundSprites").AddComponent<BackGroundSprites>();
 		backgrounds.backgroudSprites = EnumSprites(typeof(BackGroundSprites.BackGrounds), (int)BackGroundSprites.BackGrounds.None);
 		// One character image prefab per character, each with the Animator its poses play on.
@@ -187,6 +185,7 @@ public static partial class Scene {
 	/// <summary>ConfigManager's window: the BGM, SE and text-speed sliders and the accept button.</summary>
 	static ConfigWindow MConfigWindow() {
 		GameObject go = Kit.Obj("ConfigWindow");
+		go.AddComponent<Image>().sprite = Kit.Sprite("ConfigWindow");
 		ConfigWindow window = go.AddComponent<ConfigWindow>();
 		Kit.Fill(window);
 		string[] sliders = { "bgmSlider", "BgmVolumeChanged", "seSlider", "SeVolumeChanged", "textSlider", "TextSpeedChanged" };

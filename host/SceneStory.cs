@@ -103,7 +103,11 @@ public static partial class Scene {
 			Kit.Child<Text>(buy.gameObject, "price").text = price + "円";
 			IAPButton iap = buy.gameObject.AddComponent<IAPButton>();
 			iap.productId = "ticket_for_play_latterhalf_" + price + "_android";
-			buy.gameObject.AddComponent<PurchaseResults>().target = pay;
+			// As the store's button does: a click starts the purchase, whose result goes to the
+			// callbacks the scene file names (listeners Instantiate points at the copy).
+			buy.onClick.AddListener(iap.PurchaseProduct);
+			iap.onPurchaseComplete.AddListener(pay.OnPurchaseCompleteCallBack);
+			iap.onPurchaseFailed.AddListener(pay.OnPurchaseFailedCallBack);
 		}
 		Kit.Button(buyButtons, pay, "NotBuy");
 		Kit.Set(pay, "gotoTitleButton", Kit.Button(children, pay, "GotoTitle", null, false).gameObject);
@@ -127,19 +131,5 @@ public static partial class Scene {
 		}
 		EngineHost.MakePrefab(root);
 		return supporters;
-	}
-}
-
-/// <summary>
-/// The purchase button's result events as the scene file wires them (persistent listeners): to
-/// PayForLatterHalf's callbacks. A public target, so Instantiate points it at the copy.
-/// </summary>
-public class PurchaseResults : MonoBehaviour {
-	public PayForLatterHalf target;
-
-	void Awake() {
-		IAPButton iap = GetComponent<IAPButton>();
-		iap.onPurchaseComplete.AddListener(target.OnPurchaseCompleteCallBack);
-		iap.onPurchaseFailed.AddListener(target.OnPurchaseFailedCallBack);
 	}
 }

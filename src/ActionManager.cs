@@ -156,7 +156,7 @@ public class ActionManager : MonoBehaviour {
             // None and Diffence are not looked up as skills, so their level stays 0.
             if (enemyAction != ActionList.None && enemyAction != ActionList.Diffence)
             {
-                enemyActionLevel = enemyParams.GetSkill(enemyAction).level;
+                enemyActionLevel = enemyParams.GetSkillLevel(enemyAction);
             }
             enemyActionData = GetActionData(enemyAction, TargetCharacters.Enemy, enemyActionLevel);
             SetEnemyActionIconsAgreed(enemyAction);

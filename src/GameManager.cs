@@ -299,6 +299,10 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public IEnumerator Training(bool trainingRunning) {
+		// A slot loaded from the data menu replaces the running training screen.
+		if (!trainingRunning && null != trainingObjectInstance) {
+			Destroy (trainingObjectInstance);
+		}
 		// A Monday that has a Monday story flag plays that story on top of a freshly shown
 		// training screen.
 		if (gameData.weekDay == WeekDay.Mon && storyData.GetCurrentStoryFlag() == StoryFlag.Monday) {

@@ -120,7 +120,7 @@ namespace UnityEngine {
 			if (v == null) { return null; }
 			if (v is Object o) { return map.TryGetValue(o, out Object m) ? m : o; }
 			Type vt = v.GetType();
-			if (vt.IsPrimitive || vt.IsEnum || v is string || vt.Namespace == "UnityEngine") { return v; }
+			if (vt.IsPrimitive || vt.IsEnum || v is string || (vt.IsValueType && vt.Namespace == "UnityEngine")) { return v; }
 			if (v is Array a) {
 				Array na = Array.CreateInstance(vt.GetElementType(), a.Length);
 				for (int i = 0; i < a.Length; i++) { na.SetValue(CopyValue(a.GetValue(i), map, depth), i); }
