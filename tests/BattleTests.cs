@@ -117,4 +117,14 @@ public class BattleTests {
 		Assert.DoesNotContain("gameOver", retried);
 		Assert.Contains("TitleObject/title: [title]", TitleTests.After(output, "show", 2));
 	}
+
+	[Fact]
+	public void WithNoAdTheRetryIsDisabled() {
+		string dir = Save(13, AllCharacterList.ROKURO, true, false, 5);
+		string output = HostRun.RunIsolated(dir, 1, HostRun.NoAds, Continue.Concat(new[] { "press TrainingTab.Tapped 4", "wait 1",
+			"press BattleMenu.ExecBattle", "wait 3", "press StoryManager.SetSkip", "wait 5" }).Concat(Attack(8))
+			.Concat(new[] { "press BattleResultWindow.Tapped", "wait 3", "show", "buttons" }).ToArray());
+		Assert.Contains("retryButtonText: 広告がないため、再挑戦できません。", TitleTests.After(output, "show"));
+		Assert.Equal("\nBattleManager.GotoTitle\n", TitleTests.After(output, "buttons"));
+	}
 }

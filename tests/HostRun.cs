@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
 
 /// <summary>
 /// Runs the host as its own process, as a player starts it, with its own data folder and seed,
@@ -34,6 +36,38 @@ public static class HostRun {
 				throw new TimeoutException("host did not end");
 			}
 			return output.Result;
+		}
+	}
+
+	/// <summary>
+	/// Runs the host inside this process, in a load context of its own, so the game's static
+	/// state starts clean and a test can make its own call on a stand-in first (setup gets the
+	/// game's assembly).
+	/// </summary>
+	public static string RunIsolated(string dataDir, int seed, Action<Assembly> setup, params string[] commands) {
+		var context = new HostContext();
+		Assembly game = context.LoadFromAssemblyName(new AssemblyName("Game"));
+		Assembly host = context.LoadFromAssemblyName(new AssemblyName("Host"));
+		game.GetType("UnityEngine.Application").GetProperty("persistentDataPath").SetValue(null, dataDir);
+		game.GetType("UnityEngine.Random").GetMethod("InitState").Invoke(null, new object[] { seed });
+		setup(game);
+		var output = new StringWriter();
+		host.GetType("Program").GetMethod("Run").Invoke(null, new object[] { new StringReader(string.Join("\n", commands)), output });
+		context.Unload();
+		return output.ToString();
+	}
+
+	/// <summary>The test's own switch of the ads stand-in: no ad to show.</summary>
+	public static void NoAds(Assembly game) {
+		game.GetType("UnityEngine.Advertisements.Advertisement").GetField("TestNoAds").SetValue(null, true);
+	}
+
+	class HostContext : AssemblyLoadContext {
+		public HostContext() : base(true) { }
+
+		protected override Assembly Load(AssemblyName name) {
+			string path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
+			return name.Name == "Game" || name.Name == "Host" ? LoadFromAssemblyPath(path) : null;
 		}
 	}
 }

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// Saves are written in this process through the game's statics, and one test runs the host here.
+// Saves are written in this process through the game's statics.
 [Collection("BattleSaves")]
 public class StoryTests {
 	/// <summary>
@@ -128,17 +128,13 @@ public class StoryTests {
 		Assert.Contains("payForLatterHalfObject(Clone)/children/title: 後半戦チケット\n", Show(output, 0));
 	}
 
-	/// <summary>The only host run in this process (the store switch is in-process only).</summary>
+	/// <summary>The store switch is the test's own call, so the host runs in this process.</summary>
 	[Fact]
 	public void BoughtTicketGoesOnIntoTheLatterHalf() {
 		string dir = BeforeGate();
-		UnityEngine.Random.InitState(1);
-		StandInStore.SellForTest();
-		string commands = string.Join("\n", Continue.Concat(ToGate).Concat(new[] { "press PayForLatterHalf.ClickedBuyTicket", "wait 1", "show", "buttons",
-			"press PayForLatterHalf.confirmed", "wait 3", "show" }));
-		StringWriter writer = new StringWriter();
-		Program.Run(new StringReader(commands), writer);
-		string output = writer.ToString();
+		string output = HostRun.RunIsolated(dir, 1, game => game.GetType("UnityEngine.Purchasing.StandInStore").GetMethod("SellForTest").Invoke(null, null),
+			Continue.Concat(ToGate).Concat(new[] { "press PayForLatterHalf.ClickedBuyTicket", "wait 1", "show", "buttons",
+			"press PayForLatterHalf.confirmed", "wait 3", "show" }).ToArray());
 		Assert.Contains("children/text: ありがとうございます！\\nひきつづきお楽しみください！", Show(output, 0));
 		Assert.Equal("PayForLatterHalf.confirmed", TitleTests.After(output, "buttons").Trim());
 		Assert.Contains("Training(Clone)/dataWindow/daysText: ", Show(output, 1));

@@ -159,4 +159,15 @@ public class TrainingTests {
 		Assert.DoesNotContain("Training(Clone)", TitleTests.After(title, "show"));
 		Assert.Contains("TitleObject.OnTapTouchCatcher", TitleTests.After(title, "buttons", 1));
 	}
+
+	[Fact]
+	public void WithNoAdTheDaysButtonsAreDisabled() {
+		string output = HostRun.RunIsolated(Save(WeekDay.Mon, 0, 20), 1, HostRun.NoAds,
+			"tap", "wait 1", "press TitleObject.ExecContinue", "wait 2", "show", "buttons");
+		Assert.Contains("retryButtonText: 広告がないので日数追加できません", TitleTests.After(output, "show"));
+		string buttons = TitleTests.After(output, "buttons");
+		Assert.Contains("TrainingGameover.GotoTitle", buttons);
+		Assert.DoesNotContain("TrainingGameover.ShowAds", buttons);
+		Assert.DoesNotContain("TrainingManager.RecoverDate", buttons);
+	}
 }
