@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop, driven by the host: the scene registry, prefabs, lifecycle
 // calls (Awake, OnEnable, Start, Update, OnDisable, OnDestroy, application messages), the
-// simulated clock and injected touches. See /tmp/notes/engine-contract.md for the host-facing API.
+// simulated clock and injected touches. host/Program.cs drives it.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
