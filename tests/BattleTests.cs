@@ -2,11 +2,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// The saves are written in this process through the game's static paths: run alone.
-[CollectionDefinition("BattleSaves", DisableParallelization = true)]
-public class BattleSaves { }
+// Tests that use the game's static state in this process (save paths, DataManager, Random) run
+// one at a time, alone.
+[CollectionDefinition("InProcess", DisableParallelization = true)]
+public class InProcess { }
 
-[Collection("BattleSaves")]
+[Collection("InProcess")]
 public class BattleTests {
 	/// <summary>
 	/// Slot 0 as the game's writer makes it: a Saturday at story entry flagIndex, next opponent

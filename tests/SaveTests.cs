@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
+[Collection("InProcess")]
 public class SaveTests {
 	static string Describe(DataManager dm) {
 		ParamData p = dm.paramData;

@@ -9,6 +9,7 @@ using Xunit;
 /// <summary>
 /// The data in src/Resources: the story flag table, the scenes it names, the icons and clips.
 /// </summary>
+[Collection("InProcess")]
 public class StoryDataTests {
 	static StoryDataTests() {
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "story-data-" + Guid.NewGuid().ToString("N"));

@@ -8,7 +8,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 // Saves are written in this process through the game's statics.
-[Collection("BattleSaves")]
+[Collection("InProcess")]
 public class StoryTests {
 	/// <summary>
 	/// Slot 0 written through the game's DataManager: a new game's characters, the story at entry

@@ -4,7 +4,7 @@ using System.Linq;
 using Xunit;
 
 // Saves are written in this process through the game's static paths: with the battle tests, alone.
-[Collection("BattleSaves")]
+[Collection("InProcess")]
 public class TrainingTests {
 	/// <summary>
 	/// Slot 0 as the game's writer makes it, at story entry 12 (SpecialClear: no story on a training
