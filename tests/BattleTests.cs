@@ -45,6 +45,12 @@ public class BattleTests {
 		return Enumerable.Repeat(new[] { "press ActionButton.OnClick 0", "press ActionButton.OnClick 0", "wait 10" }, n).SelectMany(c => c).ToArray();
 	}
 
+	/// <summary>Continue, the challenge tab's fight, eight turns of attack (lost by a weak player), the result closed.</summary>
+	static string[] LoseChallenge() {
+		return Continue.Concat(new[] { "press TrainingTab.Tapped 4", "wait 1", "press BattleMenu.ExecBattle", "wait 3",
+			"press StoryManager.SetSkip", "wait 5" }).Concat(Attack(8)).Concat(new[] { "press BattleResultWindow.Tapped", "wait 3" }).ToArray();
+	}
+
 	static string Run(string dir, params IEnumerable<string>[] parts) {
 		return HostRun.Run(dir, 1, parts.SelectMany(p => p).ToArray());
 	}
@@ -106,8 +112,7 @@ public class BattleTests {
 	[Fact]
 	public void LostChallengeIsRetriedWithTheHpBeforeItThenAbandoned() {
 		string dir = Save(13, AllCharacterList.ROKURO, true, false, 5);
-		string output = Run(dir, Continue, new[] { "press TrainingTab.Tapped 4", "wait 1", "press BattleMenu.ExecBattle", "wait 3",
-			"press StoryManager.SetSkip", "wait 5" }, Attack(8), new[] { "press BattleResultWindow.Tapped", "wait 3", "show", "buttons",
+		string output = Run(dir, LoseChallenge(), new[] { "show", "buttons",
 			"press BattleManager.Retry", "wait 5", "show" }, Attack(8), new[] { "press BattleResultWindow.Tapped", "wait 3",
 			"press BattleManager.GotoTitle", "wait 3", "show" });
 		Assert.Contains("Battle(Clone)/gameOver: [gameOver]", TitleTests.After(output, "show"));
@@ -122,9 +127,7 @@ public class BattleTests {
 	[Fact]
 	public void WithNoAdTheRetryIsDisabled() {
 		string dir = Save(13, AllCharacterList.ROKURO, true, false, 5);
-		string output = HostRun.RunIsolated(dir, 1, HostRun.NoAds, Continue.Concat(new[] { "press TrainingTab.Tapped 4", "wait 1",
-			"press BattleMenu.ExecBattle", "wait 3", "press StoryManager.SetSkip", "wait 5" }).Concat(Attack(8))
-			.Concat(new[] { "press BattleResultWindow.Tapped", "wait 3", "show", "buttons" }).ToArray());
+		string output = HostRun.RunIsolated(dir, 1, HostRun.NoAds, LoseChallenge().Concat(new[] { "show", "buttons" }).ToArray());
 		Assert.Contains("retryButtonText: 広告がないため、再挑戦できません。", TitleTests.After(output, "show"));
 		Assert.Equal("\nBattleManager.GotoTitle\n", TitleTests.After(output, "buttons"));
 	}
