@@ -100,6 +100,11 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void NewGame () {
+		dataManager.paramData = new ParamData ();
+		dataManager.battleData = new BattleData ();
+		dataManager.gameData = new GameData ();
+		dataManager.storyData = new StoryData ();
+		dataManager.trainingData = new TrainingData ();
 		paramData.characterParamsList = ParamMaker.GetAllCharacterParams ();
 		dataReadyFlag = true;
 

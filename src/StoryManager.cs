@@ -126,7 +126,7 @@ public class StoryManager : MonoBehaviour {
         // A tap counts only when the vertical drag between press and release is at most 10 pixels,
         // so scrolling the log does not advance the story.
         AppUtil.TouchInfo touchInfo = AppUtil.GetTouch();
-        Vector2 touchPosition = AppUtil.GetTouchPosition();
+        Vector2 touchPosition = touchInfo == AppUtil.TouchInfo.None ? Vector2.zero : AppUtil.GetTouchPosition();
         if (touchInfo == AppUtil.TouchInfo.Began)
         {
             preTouchPosition = touchPosition;

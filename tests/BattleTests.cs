@@ -125,6 +125,17 @@ public class BattleTests {
 	}
 
 	[Fact]
+	public void NewGameAfterALostChallengePlaysTheOpening() {
+		string dir = Save(17, AllCharacterList.SIRO, true, false, 5);
+		string output = Run(dir, LoseChallenge(), new[] { "press BattleManager.GotoTitle", "wait 3", "tap", "wait 1",
+			"press TitleObject.preExecNewGame", "wait 3", "show" });
+		string opening = TitleTests.After(output, "show");
+		Assert.Contains("storyObject(Clone)/serifLLs2/lineExL: 入門", opening);
+		Assert.Contains("storyObject(Clone)/RMid/LASTBOSS(Clone): [LASTBOSS]", opening);
+		Assert.DoesNotContain("WareHouse", opening);
+	}
+
+	[Fact]
 	public void WithNoAdTheRetryIsDisabled() {
 		string dir = Save(13, AllCharacterList.ROKURO, true, false, 5);
 		string output = HostRun.RunIsolated(dir, 1, HostRun.NoAds, LoseChallenge().Concat(new[] { "show", "buttons" }).ToArray());

@@ -74,15 +74,15 @@ public class StoryTests {
 		Assert.Contains("storyObject(Clone)/RMid/LASTBOSS(Clone): [LASTBOSS]", first);
 		Assert.Contains("BGM: training", first);
 		string second = Show(output, 1);
-		Assert.Contains("serifClouds1/nameText: 師範\n", second);
+		Assert.Contains("serifClouds1/nameText: 徹心斎\n", second);
 		Assert.Contains("serifClouds1/serifText: 入門希望とは、お前か。\n", second);
-		Assert.Contains("StoryLog(Clone)/nameText: 師範\n", second);
-		Assert.DoesNotContain("タクミ", second);
+		Assert.Contains("StoryLog(Clone)/nameText: 徹心斎\n", second);
+		Assert.DoesNotContain("公太朗", second);
 		// After the fight: the log rebuilt from before it, and the lines after it.
 		string last = Show(output, 2);
 		Assert.Contains("serifClouds0/serifText: よ、よろしく…", last);
 		Assert.Contains("StoryLog(Clone)/serif: 口だけなら誰でも言える。\\nかかってこい。", last);
-		Assert.Contains("StoryLog(Clone)/serif: 私はミオ。今日から\\nあなたの練習を見てあげる。", last);
+		Assert.Contains("StoryLog(Clone)/serif: 私はさゆり。今日から\\nあなたの練習を見てあげる。", last);
 		Assert.Contains("Training(Clone)/dataWindow/daysText: ", Show(output, 3));
 	}
 
@@ -93,7 +93,7 @@ public class StoryTests {
 			"press StoryManager.SetPass", "wait 3", "show" });
 		// Skip ended the tap wait; once ended, the next line waits for a tap again.
 		Assert.Contains("serifClouds1/serifText: 入門希望とは、お前か。\n", Show(output, 0));
-		Assert.DoesNotContain("タクミ", Show(output, 0));
+		Assert.DoesNotContain("公太朗", Show(output, 0));
 		Assert.Contains("Battle(Clone)/CharacterBaseManager/Enemy/LASTBOSS(Clone)", Show(output, 1));
 		Assert.DoesNotContain("storyObject", Show(output, 1));
 		// Pass: the lines after the fight shown and logged, no tap.
