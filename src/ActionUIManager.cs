@@ -96,7 +96,7 @@ public class ActionUIManager : MonoBehaviour {
 		for (int i = 0; i < actionButtons.Length; i++) {
 			if (!actionButtons[i].gameObject.activeInHierarchy) continue;
 			if (actionButtons[i].action != action) actionButtons[i].Default();
-			if (actionButtons[i].action == action && actionButtons[i].level != level) {
+			else if (actionButtons[i].action == action && actionButtons[i].level != level) {
 				actionButtons[i].Default();
 			} else {
 				agreedButton = actionButtons[i];

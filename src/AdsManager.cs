@@ -4,7 +4,8 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 
 public class AdsManager : MonoBehaviour {
-	private bool shownAds = false; //広告表示の確認用
+	public bool shownAds = false; //広告表示の確認用
+	private bool closedAds = false;
 	private void Awake()
 	{
         //iOSの場合
@@ -24,17 +25,19 @@ public class AdsManager : MonoBehaviour {
     public IEnumerator ShowAds() {
         // Reset first, so a true value left over from an earlier ad does not end the wait at once.
         shownAds = false;
+        closedAds = false;
         var options = new ShowOptions {
             resultCallback = HandleShowResult
         };
         Advertisement.Show(options);
-        yield return new WaitUntil (() => true == shownAds);
+        yield return new WaitUntil (() => true == closedAds);
     }
     //広告表示後の動作
     void HandleShowResult(ShowResult result) {
-        // Only a Finished result sets the flag that ShowAds waits on.
+        // Any result ends the wait; only a Finished one sets shownAds, which the callers' rewards need.
         if (result == ShowResult.Finished) {
             shownAds = true;
         }
+        closedAds = true;
     }
 }

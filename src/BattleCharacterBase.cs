@@ -10,7 +10,7 @@ public class BattleCharacterBase : MonoBehaviour {
         // base.
         if(null != character)
         {
-            Destroy(character);
+            Destroy(character.gameObject);
         }
 
         character = Instantiate(createCharacter );

@@ -86,7 +86,7 @@ public class BattleDataManager : MonoBehaviour {
 		return param.GetSkillSp(action,level);
 	}
 	public void GainSubParam(TargetCharacters target, SubParam subParam, int skillLevel) {
-		int count = GetKeepCount(skillLevel);
+		int count = GetKeepCount(Mathf.Abs(skillLevel));
 		StatusWindow window = statusWindowManager.GetWindow(target);
 		CharacterParams param = GetTargetParams(target);
 		param.SetGainParam(subParam, skillLevel, count);

@@ -25,10 +25,10 @@ public class BattleMenu : MonoBehaviour {
 	public void ExecBattle() {
 		// バトル前にセーブ
 		dataManager.SaveData (0);
-		// Disabled so repeated taps cannot start the battle twice.
-		button.interactable = false;
 		battleData.battleType = BattleType.Challenge;
 		if (storyData.GetCurrentStoryFlag () == StoryFlag.Challenge) {
+			// Disabled so repeated taps cannot start the battle twice.
+			button.interactable = false;
 			gameManager.Story (false, true, BattleType.Challenge, 0, null);
 		}
 	}

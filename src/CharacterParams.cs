@@ -119,11 +119,11 @@ public class CharacterParams
 
     public void ResetSubParams( bool hpResetFlag )
     {
+        int beforeMaxHp = hp;
         subParams = new int[SubParamsExt.Count];
         //タフネスとパワーに関するパラメータ
         maxHp = (int)(Mathf.Pow( (float)tgh , 2 ) + pow * 5 + mtl * 4);
 
-        int beforeMaxHp = hp;
         if ( hpResetFlag )
         {
             hp = maxHp;
@@ -328,6 +328,8 @@ public class CharacterParams
     public int AddSubParamNum( int value, SubParam subParams )
     {
         int currentValue = GetSubParamNum( subParams );
+        // The base value is stored, so the gains counted in currentValue are taken back off.
+        int gainValue = paramGains[(int)subParams].gainNum + oneTurnParamGains[(int)subParams];
         int maxValue = currentValue;
         if ( subParams == SubParam.Hp )
         {
@@ -340,15 +342,15 @@ public class CharacterParams
 
         if ( currentValue + value <= 0 )
         {
-            SetSubParamNum( subParams, 0 );
+            SetSubParamNum( subParams, -gainValue );
         }
         else if ( currentValue + value >= maxValue )
         {
-            SetSubParamNum( subParams, maxValue );
+            SetSubParamNum( subParams, maxValue - gainValue );
         }
         else
         {
-            SetSubParamNum( subParams, currentValue + value );
+            SetSubParamNum( subParams, currentValue + value - gainValue );
         }
 
         return GetSubParamNum( subParams );

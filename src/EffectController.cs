@@ -450,7 +450,7 @@ public class EffectController : MonoBehaviour {
 
 		while (true) {
 			// Any effect other than the two level-up ones returns with nothing played, and the
-			// instance it created stays alive.
+			// instance it created is removed.
 			if (battleEffect == BattleEffect.LevleUp) {
 				posX = -1.3f * xPositionRate;
 				posY = 2.9f;
@@ -458,6 +458,7 @@ public class EffectController : MonoBehaviour {
 				// posY stays 0 for the worm level-up effect.
 				posX = 6.0f;
 			} else {
+				Destroy(preEffect);
 				yield break;
 			}
 

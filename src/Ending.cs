@@ -103,7 +103,8 @@ public class Ending : MonoBehaviour {
 	{
 		this.endingCloud.cleanText ();
 
-		int setIndex = 0;
+		// The one shot here is the closing one, paired with the last role.
+		int setIndex = Roles.Length - 1;
 
 		// 最後構わずにクリア扱いです
 		GeneralData.GetInstance().allClearedOnce = true;

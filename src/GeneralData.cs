@@ -25,7 +25,14 @@ public class GeneralData :MonoBehaviour {
 		this.storyTextWait = 0.05f;
 		this.allClearedOnce = false;
 	}
-	static GeneralData instance = new GeneralData();
+	static GeneralData instance;
+	// The constructor sets instance itself when it reads the file; only a fresh object is kept here.
+	static GeneralData() {
+		GeneralData created = new GeneralData();
+		if (ReferenceEquals(instance, null)) {
+			instance = created;
+		}
+	}
 	public static GeneralData GetInstance() {
 		return instance; 
 	}

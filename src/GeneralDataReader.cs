@@ -13,7 +13,7 @@ using UnityEngine;
 
         string path = generalDataPath;
         Debug.Log("load file path : " + path);
-        FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read);
+        using FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read);
         BinaryReader binaryReader = new BinaryReader(fileStream);
 
         int keyLength = binaryReader.ReadInt32();

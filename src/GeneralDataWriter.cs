@@ -20,7 +20,7 @@ public class GeneralDataWriter : SaveDataBase {
         byte[] encryptedKey = Encoding.UTF8.GetBytes(base64key);
 
         string path = generalDataPath;
-        FileStream fileStream = new FileStream(path, FileMode.Create, FileAccess.Write);
+        using FileStream fileStream = new FileStream(path, FileMode.Create, FileAccess.Write);
         BinaryWriter binaryWriter = new BinaryWriter(fileStream);
 
         binaryWriter.Write(encryptedKey.Length);

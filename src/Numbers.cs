@@ -12,6 +12,8 @@ public class Numbers : MonoBehaviour {
 
     public void ShowNumbers(int num, TargetCharacters target)
     {
+        // An earlier number still showing must not hide this one when its wait ends.
+        StopAllCoroutines();
         StartCoroutine(RunShowNumbers(num, target));
 
 

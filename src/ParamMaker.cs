@@ -319,7 +319,7 @@ public class ParamMaker
         for ( int i = 1; i < 9; i ++ )
         {
             CharacterParams param = GetNumSettedBossParams( i - 1, maxParams[i - 1] );
-            SetSkills( i, param );
+            SetSkills( i - 1, param );
 
             paramsList[i] = param;
         }

@@ -26,10 +26,12 @@ public class RecoverDateWindow : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Rewards are added only after the ad coroutine returns; 30 days and 100 exp per view.
+	/// Rewards are added only after the ad coroutine returns; 30 days and 100 exp per watched ad.
+	/// A skipped or failed one gives nothing and leaves the window open.
 	/// </summary>
 	IEnumerator RunShowAds() {
 		yield return adsManager.ShowAds();
+		if (!adsManager.shownAds) yield break;
 		DataManager dataManager = DataManager.GetInstance ();
 		dataManager.gameData.days += 30;
 		dataManager.paramData.exp += 100;

@@ -16,7 +16,7 @@ public class SaveDataReader : SaveDataBase
 		Debug.Log("load file path : " + path);
 
 		// ファイル読み込み
-		var fs = new FileStream(path, FileMode.Open, FileAccess.Read);
+		using var fs = new FileStream(path, FileMode.Open, FileAccess.Read);
 		var reader = new BinaryReader(fs);
 		byte[] iv_bytes;
 		byte[] encyrptData;

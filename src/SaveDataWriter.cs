@@ -21,7 +21,7 @@ public class SaveDataWriter : SaveDataBase
 
 		// ファイルに書く確認
 		string path = (dataPath + dataNum + ".dat");
-		var fs = new FileStream(path, FileMode.Create, FileAccess.Write);
+		using var fs = new FileStream(path, FileMode.Create, FileAccess.Write);
 		var writer = new BinaryWriter(fs);
 		{
 			// 初期化ベクトル書き込み

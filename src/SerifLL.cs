@@ -225,7 +225,7 @@ public class SerifLL : MonoBehaviour {
                     returnStr += str[index];
                     index++;
                 }
-                else if (index < str.Length)
+                else
                 {
                     returnStr += "　";
                 }

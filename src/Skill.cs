@@ -16,6 +16,7 @@ public class Skill
         tp = skill.tp;
 
         baseSp = skill.baseSp;
+        learnParams = skill.learnParams;
     }
 
     public Skill( ActionList act, MainParam setParam, int setLevel, int setTp, int setBaseSp, int[] learnParamValues )
@@ -124,7 +125,7 @@ public class Skill
             }
             else if ( param == MainParam.Mental )
             {
-                int i = UnityEngine.Random.Range( 0, 2 );
+                int i = UnityEngine.Random.Range( 0, 3 );
 
                 if ( i == 0 )
                 {

@@ -29,6 +29,7 @@ public class TipsManager : MonoBehaviour {
 	IEnumerator coroutineShow;
 	IEnumerator coroutinePaging;
 	IEnumerator coroutineLine;
+	IEnumerator coroutineSkillTips;
 
 	private string[] tipsStrings;
 
@@ -54,6 +55,7 @@ public class TipsManager : MonoBehaviour {
 		StopTipsCoroutine (coroutineShow);
 		StopTipsCoroutine (coroutinePaging);
 		StopTipsCoroutine (coroutineLine);
+		StopTipsCoroutine (coroutineSkillTips);
 	}
 	private void StopTipsCoroutine(IEnumerator coroutine) {
 		if (null == coroutine) {
@@ -165,8 +167,10 @@ public class TipsManager : MonoBehaviour {
 			return;
 		}
 		StopTips ();
-		coroutineShow = EnumSkillTipsOnce(skill.action.GetTips());
-		StartCoroutine (coroutineShow);
+		// Kept only once started, so the StopTips inside its SetTipsOnce does not stop it.
+		IEnumerator skillTips = EnumSkillTipsOnce(skill.action.GetTips());
+		StartCoroutine (skillTips);
+		coroutineSkillTips = skillTips;
 	}
 
 	IEnumerator EnumSkillTipsOnce(string[] strings) {

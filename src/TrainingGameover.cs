@@ -53,6 +53,8 @@ public class TrainingGameover : MonoBehaviour
     IEnumerator RunShowAds()
     {
         yield return adsManager.ShowAds();
+        // A skipped or failed ad gives no days and leaves the dialog open.
+        if (!adsManager.shownAds) yield break;
         DataManager.GetInstance().gameData.days += 30;
         shownAds = true;
         selected = true;

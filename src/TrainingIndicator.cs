@@ -45,6 +45,7 @@ public class TrainingIndicator : MonoBehaviour
             }
             else
             {
+                icon.gameObject.SetActive(true);
                 Sprite sprite = Resources.Load<Sprite>(menu.GetIconPath());
                 icon.sprite = sprite;
             }

@@ -231,6 +231,7 @@ public class TrainingManager : MonoBehaviour
     {
         AdsManager adsManager = GameObject.FindObjectOfType(typeof(AdsManager)) as AdsManager;
         
+        recoverDateButton.interactable = true;
         if ( !adsManager.isAdsReady())
         {
             recoverDateButton.interactable = false;

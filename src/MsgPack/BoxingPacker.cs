@@ -140,6 +140,7 @@ namespace MsgPack
 				}
 				return;
 			}
+			throw new NotSupportedException();
 		}
 
 		public object Unpack(Stream strm)
