@@ -11,10 +11,10 @@ public class InProcess { }
 public class BattleTests {
 	/// <summary>
 	/// Slot 0 as the game's writer makes it: a Saturday at story entry flagIndex, next opponent
-	/// next, the special cleared or not; a strong player (all main params 20) or the new game's
-	/// weak one with hp HP.
+	/// next, the special cleared or not; a strong player (all main params 20, skill at LV 1 in
+	/// its first slot) or the new game's weak one with hp HP.
 	/// </summary>
-	static string Save(int flagIndex, AllCharacterList next, bool cleared, bool strong, int hp = 0) {
+	static string Save(int flagIndex, AllCharacterList next, bool cleared, bool strong, int hp = 0, ActionList skill = ActionList.None) {
 		string dir = HostRun.NewDataDir();
 		SaveDataBase.dataPath = dir + "/data";
 		UnityEngine.Random.InitState(7);
@@ -25,6 +25,8 @@ public class BattleTests {
 			for (int i = 0; i < 4; i++) {
 				list[0].skills[i] = ActionList.None.GetSkill();
 			}
+			list[0].skills[0] = skill.GetSkill();
+			list[0].skills[0].level = skill == ActionList.None ? 0 : 1;
 		} else {
 			list[0].hp = hp;
 		}
@@ -91,6 +93,18 @@ public class BattleTests {
 		string exp = result.Split("BattleResultWindow(Clone)/expText: ")[1].Split('\n')[0];
 		Assert.Contains("pcWindow/expGuage/expText: " + exp + "\n", after);
 		Assert.Contains("TrainingTab.Tapped x5", TitleTests.After(output, "buttons"));
+	}
+
+	[Fact]
+	public void LoweringSkillAtLevelOneLastsEightTurns() {
+		string dir = Save(12, AllCharacterList.ROKURO, false, true, 0, ActionList.HitDown);
+		string[] defend = { "press ActionButton.OnClick 1", "press ActionButton.OnClick 1", "wait 10" };
+		string output = Run(dir, Continue, new[] { "press TrainingTab.Tapped 3", "wait 1", "press SpecialMenu.ExecSpecial", "wait 3", "show",
+			"press ActionButton.OnClick 2", "press ActionButton.OnClick 2", "wait 10", "show" }, Enumerable.Repeat(defend, 6).SelectMany(c => c), new[] { "show" });
+		Assert.Contains("enemyWindow/paramTexts/HitRate: 8\n", TitleTests.After(output, "show"));
+		Assert.Contains("enemyWindow/paramTexts/HitRate: 7\n", TitleTests.After(output, "show", 1));
+		// Seven turns on, the lowered hit rate still holds.
+		Assert.Contains("enemyWindow/paramTexts/HitRate: 7\n", TitleTests.After(output, "show", 2));
 	}
 
 	[Fact]

@@ -52,7 +52,8 @@ public static class HostRun {
 		game.GetType("UnityEngine.Random").GetMethod("InitState").Invoke(null, new object[] { seed });
 		setup(game);
 		var output = new StringWriter();
-		host.GetType("Program").GetMethod("Run").Invoke(null, new object[] { new StringReader(string.Join("\n", commands)), output });
+		var input = new AdsSwitch(string.Join("\n", commands), game.GetType("UnityEngine.Advertisements.Advertisement").GetField("TestNoAds"));
+		host.GetType("Program").GetMethod("Run").Invoke(null, new object[] { input, output });
 		context.Unload();
 		return output.ToString();
 	}
@@ -60,6 +61,24 @@ public static class HostRun {
 	/// <summary>The test's own switch of the ads stand-in: no ad to show.</summary>
 	public static void NoAds(Assembly game) {
 		game.GetType("UnityEngine.Advertisements.Advertisement").GetField("TestNoAds").SetValue(null, true);
+	}
+
+	/// <summary>
+	/// The commands, where a line "#ads off" or "#ads on" (a comment to the host) is the test's own
+	/// switch of the ads stand-in at that point of the run.
+	/// </summary>
+	class AdsSwitch : StringReader {
+		readonly FieldInfo noAds;
+
+		public AdsSwitch(string commands, FieldInfo noAds) : base(commands) { this.noAds = noAds; }
+
+		public override string ReadLine() {
+			string line = base.ReadLine();
+			if (line == "#ads off" || line == "#ads on") {
+				noAds.SetValue(null, line == "#ads off");
+			}
+			return line;
+		}
 	}
 
 	class HostContext : AssemblyLoadContext {

@@ -19,6 +19,22 @@ public class RulesTests {
 		}
 	}
 
+	/// <summary>
+	/// Each opponent's skills are those of its own level: the first (level 0) has one at LV 1, and
+	/// no boss has one left at LV 0. Every skill of a parameter can be drawn, Mental's third too.
+	/// </summary>
+	[Fact]
+	public void OpponentsGetTheSkillsOfTheirLevelDrawnFromEverySkillOfTheParameter() {
+		UnityEngine.Random.InitState(5);
+		CharacterParams[] all = ParamMaker.GetAllCharacterParams();
+		Assert.Equal(new[] { 1 }, all[1].skills.Where(s => s != null).Select(s => s.level));
+		for (int i = 1; i < 9; i++) {
+			Assert.All(all[i].skills.Where(s => s != null), s => Assert.True(s.level > 0, all[i].level + ": " + s.action));
+		}
+		var mental = Enumerable.Range(0, 50).Select(n => Skill.GetSkillFromParam(MainParam.Mental, new Skill[4], 1, all[8]).action);
+		Assert.Equal(new[] { ActionList.SpAttack, ActionList.SpGain, ActionList.SpCharge }, mental.Distinct().OrderBy(a => a));
+	}
+
 	/// <summary>Dice are 1 to 6 and a face at or below the rate succeeds.</summary>
 	[Fact]
 	public void DiceSucceedAtOrBelowTheRate() {

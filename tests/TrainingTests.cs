@@ -94,7 +94,7 @@ public class TrainingTests {
 	public void EquippedSkillBecomesABattleButton() {
 		string output = Run(Save(WeekDay.Sat, 100, 20, false, 2), "2", "press TrainingTab.Tapped 1", "wait 1",
 			"press SkillMenu.OpenSkillSetWindow", "wait 1", "show", "press SkillSetItem.OnTap 4", "press SkillSetItem.OnTap 1",
-			"press SkillSetItem.OnTap 4", "press SkillSetItem.OnTap 0", "wait 1", "show", "press SkillSetWindow.Close", "wait 1",
+			"press SkillSetItem.OnTap 4", "press SkillSetItem.OnTap 0", "wait 1", "show", "wait 3", "show", "press SkillSetWindow.Close", "wait 1",
 			"press TrainingTab.Tapped 3", "wait 1", "press SpecialMenu.ExecSpecial", "wait 5", "show", "buttons");
 		string window = TitleTests.After(output, "show");
 		// Mental 3 allows the Mental skills; DamageAttack at LV 2 gives two learned entries.
@@ -105,7 +105,10 @@ public class TrainingTests {
 		string set = TitleTests.After(output, "show", 1);
 		Assert.DoesNotContain("setItems0/titleText", set);
 		Assert.Contains("setItems1/titleText: 力攻撃", set);
-		string battle = TitleTests.After(output, "show", 2);
+		// The equipped skill's hint shows for 3 seconds, then the equipping hint is back.
+		Assert.DoesNotContain("装備するスキル", set);
+		Assert.Contains("textLines0: 装備するスキルを選んでください！", TitleTests.After(output, "show", 2));
+		string battle = TitleTests.After(output, "show", 3);
 		Assert.Contains("ActionUIManager/ActionButton.OnClick/title: 力攻撃", battle);
 		Assert.Contains("ActionButton.OnClick x3", TitleTests.After(output, "buttons"));
 	}
@@ -169,5 +172,22 @@ public class TrainingTests {
 		Assert.Contains("TrainingGameover.GotoTitle", buttons);
 		Assert.DoesNotContain("TrainingGameover.ShowAds", buttons);
 		Assert.DoesNotContain("TrainingManager.RecoverDate", buttons);
+	}
+
+	[Fact]
+	public void AdsThatComeBackEnableTheDaysButtonAndAnAdNotWatchedGivesNothing() {
+		string output = HostRun.RunIsolated(Save(WeekDay.Mon, 100, 20), 1, HostRun.NoAds, new[] { "tap", "wait 1",
+			"press TitleObject.ExecContinue", "wait 2", "buttons" }.Concat(Press("ParamItem.SelectItem", 5, 5, 5, 5, 5)).Concat(new[] {
+			"#ads on", "press TrainingScheduler.ExecSchedule", "wait 9", "buttons", "press TrainingManager.RecoverDate", "wait 1",
+			"#ads off", "press RecoverDateWindow.ShowAds", "wait 1", "buttons", "#ads on", "press RecoverDateWindow.ShowAds", "wait 1", "show" }).ToArray());
+		Assert.DoesNotContain("TrainingManager.RecoverDate", TitleTests.After(output, "buttons"));
+		// Saturday's start finds an ad ready: the button works again.
+		Assert.Contains("TrainingManager.RecoverDate", TitleTests.After(output, "buttons", 1));
+		// The ad that failed left the window open and gave nothing; the watched one gave 30 days once.
+		Assert.Contains("RecoverDateWindow.Exit", TitleTests.After(output, "buttons", 2));
+		string recovered = TitleTests.After(output, "show");
+		Assert.Contains("dataWindow/daysText: 125", recovered);
+		Assert.Contains("pcWindow/expGuage/expText: 120", recovered);
+		Assert.DoesNotContain("RecoverDateWindow", recovered);
 	}
 }
