@@ -108,6 +108,14 @@ public class BattleTests {
 	}
 
 	[Fact]
+	public void BattleButtonAwayFromAChallengeEntryStartsNothingAndStaysUsable() {
+		string output = Run(Save(12, AllCharacterList.ROKURO, true, true), Continue, new[] { "press TrainingTab.Tapped 4", "wait 1",
+			"press BattleMenu.ExecBattle", "wait 3", "show", "buttons" });
+		Assert.DoesNotContain("Battle(Clone)", TitleTests.After(output, "show"));
+		Assert.Contains("BattleMenu.ExecBattle", TitleTests.After(output, "buttons"));
+	}
+
+	[Fact]
 	public void ChallengeChainWonMovesTheNextOpponentOn() {
 		string dir = Save(29, AllCharacterList.GORO, true, true);
 		string output = Run(dir, Continue, new[] { "press TrainingTab.Tapped 4", "wait 1", "press BattleMenu.ExecBattle", "wait 3",
