@@ -15,12 +15,12 @@ public class BackGroundSprites : MonoBehaviour {
 
     #region public mthod
     // 外部から操作用
-    public Sprite GetBackgroundSprite(BackGrounds sprite)
+    public Sprite GetBackgroundSprite(BackGrounds background)
     {
         // None returns null before indexing, so its slot is never read.
-        if (sprite == BackGrounds.None)
+        if (background == BackGrounds.None)
             return null;
-        return backgroudSprites[(int)sprite];
+        return backgroudSprites[(int)background];
     }
     #endregion
 }

@@ -94,8 +94,7 @@ public class EffectController : MonoBehaviour {
 
 			// 作る
 			GameObject preEffect = Instantiate(prefab,
-				transform.position, Quaternion.identity, this.transform)
-				as GameObject;
+				transform.position, Quaternion.identity, this.transform);
 			// コンポーネント取得
 			EffekseerEmitter effect 
 				= preEffect.GetComponent<EffekseerEmitter>();
@@ -238,9 +237,9 @@ public class EffectController : MonoBehaviour {
 			Vector3 effectPos = Vector3.zero;
 			Quaternion effectRotation = Quaternion.identity;
 
-			// StoryPosition values up to 4 count as left-side slots, so the enum has to list the
-			// left slots first.
-			if ((int)pos <= 4) {
+			// StoryPosition values before OUTSIDE_LEFT count as left-side slots, so the enum has to
+			// list the left slots first.
+			if (pos < StoryPosition.OUTSIDE_LEFT) {
 				posLeft = true;
 				effectRotation = Quaternion.Euler(0f, 180f, 0f);
 			} else {
@@ -252,7 +251,7 @@ public class EffectController : MonoBehaviour {
 				battleEffect.GetPath());
 			// 作る
 			GameObject preEffect = Instantiate
-				(prefab, transform.position, Quaternion.identity, this.transform) as GameObject;
+				(prefab, transform.position, Quaternion.identity, this.transform);
 			// コンポーネント取得
 			EffekseerEmitter effect = 
 				preEffect.GetComponent<EffekseerEmitter>();
@@ -368,7 +367,7 @@ public class EffectController : MonoBehaviour {
 			storyEffect.GetPath());
 		// 作る
 		GameObject preEffect = Instantiate
-			(prefab, transform.position, Quaternion.identity, this.transform) as GameObject;
+			(prefab, transform.position, Quaternion.identity, this.transform);
 		// コンポーネント取得
 		EffekseerEmitter effect = 
 			preEffect.GetComponent<EffekseerEmitter>();
@@ -440,7 +439,7 @@ public class EffectController : MonoBehaviour {
 			battleEffect.GetPath());
 		// 作る
 		GameObject preEffect = Instantiate
-			(prefab, transform.position, Quaternion.identity, this.transform) as GameObject;
+			(prefab, transform.position, Quaternion.identity, this.transform);
 		// コンポーネント取得
 		EffekseerEmitter effect = 
 			preEffect.GetComponent<EffekseerEmitter>();

@@ -146,10 +146,10 @@ public class SerifLL : MonoBehaviour {
         yield break;
     }
 
-    private IEnumerator AfterWriteStr(char writeStr, int index)
+    private IEnumerator AfterWriteStr(char writtenChar, int index)
     {
         // 空白文字なら終了
-        if (writeStr == '　')
+        if (writtenChar == '　')
         {
             yield break;
         }

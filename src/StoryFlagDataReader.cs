@@ -14,10 +14,10 @@ public class StoryFlagDataReader : MonoBehaviour {
 	public static StoryFlagData[] ReadData()
 	{
 		// Throws a null reference if the resource at path is missing.
-		TextAsset csv = Resources.Load (path) as TextAsset;
+		TextAsset jsonAsset = Resources.Load (path) as TextAsset;
 
 		// JsonUtilityはJsonの配列を読み込めないためクラスに当てはめる必要あり
-		StoryFlagDataStrItems items = JsonUtility.FromJson<StoryFlagDataStrItems>(csv.text);
+		StoryFlagDataStrItems items = JsonUtility.FromJson<StoryFlagDataStrItems>(jsonAsset.text);
 		StoryFlagData[] arr = new StoryFlagData[items.items.Length];
 
 		for (int i = 0; i < items.items.Length; i++) {

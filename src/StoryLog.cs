@@ -26,8 +26,8 @@ public class StoryLog : MonoBehaviour {
         else
         {
             // Looks up the sprite source on every call, which is a scene-wide search.
-            CharacterSprites charas = FindObjectOfType(typeof(CharacterSprites)) as CharacterSprites;
-            image.sprite = charas.GetNormalSprite(character);
+            CharacterSprites characterSprites = FindObjectOfType(typeof(CharacterSprites)) as CharacterSprites;
+            image.sprite = characterSprites.GetNormalSprite(character);
         }
     }
 }

@@ -351,8 +351,7 @@ public class StoryManager : MonoBehaviour {
             storyData.storyBattleType = BattleType.None;
             storyData.storyIndex = 0;
             yield return new WaitForSeconds(0.7f);
-            IEnumerator runStory = RunStory("scene_5_1", BattleType.None, false, 0);
-            StartCoroutine(runStory);
+            StartCoroutine(RunStory("scene_5_1", BattleType.None, false, 0));
             yield break;
         }
         if (title == "scene_9_9")
@@ -523,9 +522,9 @@ public class StoryManager : MonoBehaviour {
     /// <summary>
     /// Plays the training music when the flag is set and stops the music otherwise.
     /// </summary>
-    private void PlayBGM(bool waitFlag)
+    private void PlayBGM(bool play)
     {
-        if (waitFlag)
+        if (play)
         {
             SoundManager.instance.PlayBGM(BgmList.Training);
         }
@@ -885,15 +884,15 @@ public class StoryManager : MonoBehaviour {
         StartCoroutine(gameManager.Training(false));
     }
 
-    private void SetBackgroundSprite(BackGroundSprites.BackGrounds backSprite)
+    private void SetBackgroundSprite(BackGroundSprites.BackGrounds background)
     {
         BackGroundSprites backGroundSprites = FindObjectOfType(typeof(BackGroundSprites)) as BackGroundSprites;
-        Sprite sprite = backGroundSprites.GetBackgroundSprite(backSprite);
+        Sprite sprite = backGroundSprites.GetBackgroundSprite(background);
         if (null != sprite)
         {
             // Looks the sprite up again instead of reusing the one already fetched; the current
             // background stays when none is found.
-            backGroundImage.sprite = backGroundSprites.GetBackgroundSprite(backSprite);
+            backGroundImage.sprite = backGroundSprites.GetBackgroundSprite(background);
         }
     }
 
