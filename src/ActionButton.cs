@@ -16,15 +16,15 @@ public class ActionButton : MonoBehaviour {
 		actionUIManager = FindObjectOfType(typeof(ActionUIManager)) as ActionUIManager; 
 		selectableFlag = true;
 	}
-	public void SetSelectable(bool flag) {
+	public void SetSelectable(bool selectable) {
 		Color color = gameObject.GetComponent<Image>().color;
-		if (flag == false) {
+		if (selectable == false) {
 			color = new Color(color.r, color.g, color.b, 0.5f);
 		} else {
 			color = new Color(color.r, color.g, color.b, 1f);
 		}
 		gameObject.GetComponent<Image>().color = color;
-		selectableFlag = flag;
+		selectableFlag = selectable;
 	}
 	public void OnClick() {
 		if (selectableFlag) {

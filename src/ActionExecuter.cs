@@ -566,16 +566,14 @@ public class ActionExecuter : MonoBehaviour {
 
 	private IEnumerator EnumParamSkill(ActionExecData data, int skillLevel){
 		//変化させる副能力
-		SubParam targetSubParams = data.action.GetEffectSubParam ();
-
-		CharacterParams actorParams = battleDataManager.GetTargetParams (data.actor);
+		SubParam targetSubParam = data.action.GetEffectSubParam ();
 
 		yield return StartCoroutine(RunSkill(data.actor, data.action, true, data.level));
 
 		// Gain buffs the actor; Down applies to data.target.
 		if(data.action.GetActionType() == ActionType.Gain){
 			//バフスキル
-			battleDataManager.GainSubParam (data.actor, targetSubParams, skillLevel);
+			battleDataManager.GainSubParam (data.actor, targetSubParam, skillLevel);
 		} else {
 			yield return StartCoroutine(RunParamDown(data, skillLevel));
 		}
@@ -701,14 +699,14 @@ public class AttackData : ActionExecData{
 	}
 
 	private int GetHitRate(CharacterParams actorParams, CharacterParams targetParams, bool isCriticalAttack){
-		int guardLevelToCritAttack = 0;
+		int critHitBonus = 0;
 
 		if (isCriticalAttack) {
 			// Critical attack gets +2 hit rate against the target's avoid.
-			guardLevelToCritAttack += 2;
+			critHitBonus += 2;
 		}
 
-		int actorHitRate = actorParams.hitRate + guardLevelToCritAttack;
+		int actorHitRate = actorParams.hitRate + critHitBonus;
 
 		int rate = actorHitRate - targetParams.avoidRate;
 

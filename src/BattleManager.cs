@@ -637,10 +637,10 @@ public class BattleManager : MonoBehaviour {
 
     private void GainTurnCount(TargetCharacters target)
     {
-        var params1 = GetBattleParams(target);
+        var characterParams = GetBattleParams(target);
         var statusWindow = statusWindowManger.GetWindow(target);
-        params1.GainTurnCount();
-        statusWindow.Reset(params1);
+        characterParams.GainTurnCount();
+        statusWindow.Reset(characterParams);
     }
 
     private void GameOver()
@@ -748,7 +748,7 @@ public class BattleManager : MonoBehaviour {
 
     private BattleResult GetBattleResultSpecial()
     {
-        float pcHp = enemyParams.hp;
+        float enemyHp = enemyParams.hp;
         float pcHpRate = pcParams.GetHpRate();
         float enemyDamageRate = 1 - enemyParams.GetHpRate();
         // Base experience grows with enemy level and turns taken; level 3 over 5 turns gives
@@ -766,8 +766,7 @@ public class BattleManager : MonoBehaviour {
         {
             result.result = WinLose.Lose;
         }
-        // This holds the enemy's health despite its name, so a win means the enemy reached zero.
-        if (pcHp <= 0)
+        if (enemyHp <= 0)
         {
             result.result = WinLose.Win;
 
@@ -793,25 +792,25 @@ public class BattleManager : MonoBehaviour {
     {
         // Named opponents give 16 per level step scaled by damage dealt, other enemies 8. Level 2
         // at 50% damage gives 3*16*0.5 = 24.
-        int rate = (int)((enemyParams.level + 1) * 16 * expRate);
+        int bossExp = (int)((enemyParams.level + 1) * 16 * expRate);
         switch (currentCharacter)
         {
             case AllCharacterList.ROKURO:
-                return rate;
+                return bossExp;
             case AllCharacterList.SIRO:
-                return rate;
+                return bossExp;
             case AllCharacterList.ZIRO:
-                return rate;
+                return bossExp;
             case AllCharacterList.GORO:
-                return rate;
+                return bossExp;
             case AllCharacterList.SABURO:
-                return rate;
+                return bossExp;
             case AllCharacterList.ICHIRO:
-                return rate;
+                return bossExp;
             case AllCharacterList.LASTBOSS:
-                return rate;
+                return bossExp;
             case AllCharacterList.HEROIN:
-                return rate;
+                return bossExp;
             default:
                 return (int)((enemyParams.level + 1) * 8 * expRate);
         }

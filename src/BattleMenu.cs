@@ -34,10 +34,10 @@ public class BattleMenu : MonoBehaviour {
 	}
 
 	public void Init() {
-		AllCharacterList allNextBattleChara = gameData.nextBattle;
-		CharacterParams nextBattleParams = paramData.characterParamsList [(int)allNextBattleChara];
+		AllCharacterList nextBattleCharacter = gameData.nextBattle;
+		CharacterParams nextBattleParams = paramData.characterParamsList [(int)nextBattleCharacter];
 		status.Reset(nextBattleParams);
-		status.SetBossImage (allNextBattleChara);
+		status.SetBossImage (nextBattleCharacter);
 
 		// Icons past the opponent's skill count stay hidden; nextBattleParams.skills must have at
 		// least as many entries as skillIcons.

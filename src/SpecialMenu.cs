@@ -57,8 +57,8 @@ public class SpecialMenu : MonoBehaviour {
 	}
 
 	public void Init() {
-		AllCharacterList allNextBattleChara = gameData.nextBattle;
-		CharacterParams nextBattleParams = paramData.characterParamsList [(int)allNextBattleChara];
+		AllCharacterList nextBattleCharacter = gameData.nextBattle;
+		CharacterParams nextBattleParams = paramData.characterParamsList [(int)nextBattleCharacter];
 		status.Reset(nextBattleParams);
 		SetBossImage ();
 
