@@ -111,9 +111,9 @@ public class BattleDataManager : MonoBehaviour {
 	}
 	public bool CheckEnoughSp(TargetCharacters target, ActionList action, int level) {
 		CharacterParams param = GetTargetParams(target);
-		int skillNum = param.GetSkillSp(action, level);
+		int skillSp = param.GetSkillSp(action, level);
 		int spNum = param.GetSubParamNum(SubParam.Sp);
-		if (spNum < skillNum) {
+		if (spNum < skillSp) {
 			return false;
 		}
 		return true;

@@ -65,9 +65,9 @@ public class CharacterBase : MonoBehaviour {
         }
 
         // 画像反転
-        Vector3 rot = character.transform.localScale;
-        rot.x *= -1f;
-        character.transform.localScale = rot;
+        Vector3 scale = character.transform.localScale;
+        scale.x *= -1f;
+        character.transform.localScale = scale;
     }
 
     // 座標を出しておいてからアニメーション

@@ -7,8 +7,8 @@ public class CharacterBaseManager : MonoBehaviour {
     [SerializeField] private BattleCharacterBase[] characterBases;
     [SerializeField] private UnityEngine.UI.Image cheer;
 
-    private BattleCharacterBase pc { get { return characterBases[0]; } }
-    private BattleCharacterBase enemy { get { return characterBases[1]; } }
+    private BattleCharacterBase pc { get { return characterBases[(int)TargetCharacters.Player]; } }
+    private BattleCharacterBase enemy { get { return characterBases[(int)TargetCharacters.Enemy]; } }
     AnimationCharacters animationCharacters;
 
     // Use this for initialization
@@ -21,7 +21,7 @@ public class CharacterBaseManager : MonoBehaviour {
     /// Indexes by the TargetCharacters value, so characterBases must hold the player at 0 and the
     /// enemy at 1.
     /// </summary>
-    private BattleCharacterBase CB(TargetCharacters target)
+    private BattleCharacterBase GetCharacterBase(TargetCharacters target)
     {
         return characterBases[(int)target];
     }
@@ -49,7 +49,7 @@ public class CharacterBaseManager : MonoBehaviour {
     }
     private void SetCharacter(TargetCharacters target, AllCharacterList character)
     {
-        CB(target).SetCharacter(animationCharacters.GetCharacter(character));
+        GetCharacterBase(target).SetCharacter(animationCharacters.GetCharacter(character));
     }
     public void SetEnemy(AllCharacterList character)
     {
@@ -71,22 +71,22 @@ public class CharacterBaseManager : MonoBehaviour {
     }
     public void Play(TargetCharacters target ,BattleAnimation animation)
     {
-        CB(target).Play(animation);
+        GetCharacterBase(target).Play(animation);
     }
 
     public void PlayEnemy(BattleAnimation animation)
     {
-        CB(TargetCharacters.Enemy).Play(animation);
+        GetCharacterBase(TargetCharacters.Enemy).Play(animation);
     }
 
     public void PlayPc(BattleAnimation animation)
     {
-        CB(TargetCharacters.Player).Play(animation);
+        GetCharacterBase(TargetCharacters.Player).Play(animation);
     }
 
     public BattleCharacterBase GetBase( TargetCharacters target)
     {
-        return CB(target);
+        return GetCharacterBase(target);
     }
 
 

@@ -119,7 +119,7 @@ public class CharacterParams
 
     public void ResetSubParams( bool hpResetFlag )
     {
-        int beforeMaxHp = hp;
+        int beforeHp = hp;
         subParams = new int[SubParamsExt.Count];
         //タフネスとパワーに関するパラメータ
         maxHp = (int)(Mathf.Pow( (float)tgh , 2 ) + pow * 5 + mtl * 4);
@@ -131,7 +131,7 @@ public class CharacterParams
 
         if ( !hpResetFlag )
         {
-            hp = beforeMaxHp;
+            hp = beforeHp;
         }
 
         //メンタル
@@ -170,10 +170,10 @@ public class CharacterParams
         mainParams[(int)param].tp += addTp;
 
         int tp = mainParams[(int)param].tp;
-        int reauireParam = mainParams[(int)param].GetRequireTp();
-        if ( tp >= reauireParam )
+        int requireTp = mainParams[(int)param].GetRequireTp();
+        if ( tp >= requireTp )
         {
-            mainParams[(int)param].tp = tp - reauireParam;
+            mainParams[(int)param].tp = tp - requireTp;
             mainParams[(int)param].num ++;
 
             return true;
@@ -310,7 +310,7 @@ public class CharacterParams
     public void SetHp( int value )
     {
         //上限値以上なら上限値にする
-        int maxHp = this.subParams[0];
+        int maxHp = this.subParams[(int)SubParam.MaxHp];
         if ( value >= maxHp )
         {
             value = maxHp;
@@ -322,38 +322,38 @@ public class CharacterParams
             value = 0;
         }
 
-        this.subParams[2] = value;
+        this.subParams[(int)SubParam.Hp] = value;
     }
 
-    public int AddSubParamNum( int value, SubParam subParams )
+    public int AddSubParamNum( int value, SubParam subParam )
     {
-        int currentValue = GetSubParamNum( subParams );
+        int currentValue = GetSubParamNum( subParam );
         // The base value is stored, so the gains counted in currentValue are taken back off.
-        int gainValue = paramGains[(int)subParams].gainNum + oneTurnParamGains[(int)subParams];
+        int gainValue = paramGains[(int)subParam].gainNum + oneTurnParamGains[(int)subParam];
         int maxValue = currentValue;
-        if ( subParams == SubParam.Hp )
+        if ( subParam == SubParam.Hp )
         {
             maxValue = GetSubParamNum( SubParam.MaxHp );
         }
-        else if ( subParams == SubParam.Sp )
+        else if ( subParam == SubParam.Sp )
         {
             maxValue = GetSubParamNum( SubParam.MaxSp );
         }
 
         if ( currentValue + value <= 0 )
         {
-            SetSubParamNum( subParams, -gainValue );
+            SetSubParamNum( subParam, -gainValue );
         }
         else if ( currentValue + value >= maxValue )
         {
-            SetSubParamNum( subParams, maxValue - gainValue );
+            SetSubParamNum( subParam, maxValue - gainValue );
         }
         else
         {
-            SetSubParamNum( subParams, currentValue + value - gainValue );
+            SetSubParamNum( subParam, currentValue + value - gainValue );
         }
 
-        return GetSubParamNum( subParams );
+        return GetSubParamNum( subParam );
     }
 
     public int AddHp( int value )
@@ -366,9 +366,9 @@ public class CharacterParams
         return AddSubParamNum( value, SubParam.Sp );
     }
 
-    public int SubSubParamNum( int value, SubParam subParams )
+    public int SubSubParamNum( int value, SubParam subParam )
     {
-        return AddSubParamNum( -value, subParams );
+        return AddSubParamNum( -value, subParam );
     }
 
     public int SubHp( int value )
@@ -402,10 +402,10 @@ public class CharacterParams
         mainParams[(int)param].tp = setTp;
 
         int tp = mainParams[(int)param].tp;
-        int reauireParam = mainParams[(int)param].GetRequireTp();
-        if ( tp >= reauireParam )
+        int requireTp = mainParams[(int)param].GetRequireTp();
+        if ( tp >= requireTp )
         {
-            mainParams[(int)param].tp = tp - reauireParam;
+            mainParams[(int)param].tp = tp - requireTp;
             mainParams[(int)param].num ++;
 
             return true;
@@ -428,7 +428,7 @@ public class CharacterParams
     public void SetSp( int value )
     {
         //上限値以上なら上限値にする
-        int maxSp = this.subParams[1];
+        int maxSp = this.subParams[(int)SubParam.MaxSp];
         if ( value >= maxSp )
         {
             value = maxSp;
@@ -439,7 +439,7 @@ public class CharacterParams
             value = 0;
         }
 
-        this.subParams[3] = value;
+        this.subParams[(int)SubParam.Sp] = value;
     }
 
     public int GetReauriedTp( TrainingMenu menu )
@@ -501,7 +501,7 @@ public class CharacterParams
         maxNum = Mathf.Max( maxNum, tghNum );
         maxNum = Mathf.Max( maxNum, mtlNum );
 
-        for ( int i = 0; i < 5; i ++ )
+        for ( int i = 0; i < MainParamExt.Count; i ++ )
         {
             if ( maxNum == GetMainParamNum( (MainParam)i ) )
             {
@@ -520,7 +520,7 @@ public class CharacterParams
         int secondMax = 0;
         int current = 0;
 
-        for ( int i = 0; i < 5; i ++ )
+        for ( int i = 0; i < MainParamExt.Count; i ++ )
         {
             if ( (int)maxParams[0] == i )
             {

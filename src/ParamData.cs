@@ -107,8 +107,8 @@ using System.Collections.Generic;
             Skill skill = GetPcSkill(menu);
             if (skill == null) return false;
             skill.tp += tp;
-            int requirep = skill.GetRequireTp();
-            if (skill.tp < requirep) return false;
+            int requireTp = skill.GetRequireTp();
+            if (skill.tp < requireTp) return false;
 
             skill.level ++;
             skill.tp = 0;
@@ -128,8 +128,8 @@ using System.Collections.Generic;
             foreach (var skill in skills) {
                 if (skill.level >= 3) continue;
                 int requireNum = skill.GetRequireParamNum();
-                int skillNum = pcParams.GetMainParamNum(skill.param);
-                if (skillNum < requireNum) continue;
+                int mainParamNum = pcParams.GetMainParamNum(skill.param);
+                if (mainParamNum < requireNum) continue;
                 learnableSkills.Add(skill);
             }
             return learnableSkills;

@@ -22,7 +22,7 @@ public class ParamMaker
 
         while ( true )
         {
-            MainParam param = (MainParam)UnityEngine.Random.Range( 0, 5 );
+            MainParam param = (MainParam)UnityEngine.Random.Range( 0, MainParamExt.Count );
             if ( mainParamList.Count == 0 || mainParamList.Count == 4 )
             {
                 mainParamList.Add( param );
@@ -55,7 +55,7 @@ public class ParamMaker
 
         while ( true )
         {
-            param2 = (MainParam)UnityEngine.Random.Range( 0, 5 );
+            param2 = (MainParam)UnityEngine.Random.Range( 0, MainParamExt.Count );
 
             if ( param2 != param1 )
             {
@@ -65,7 +65,7 @@ public class ParamMaker
 
         while ( true )
         {
-            param3 = (MainParam)UnityEngine.Random.Range( 0, 5 );
+            param3 = (MainParam)UnityEngine.Random.Range( 0, MainParamExt.Count );
 
             if ( param3 != param2 && param3 != param1 )
             {
@@ -121,7 +121,7 @@ public class ParamMaker
     {
         while ( true )
         {
-            MainParam param = (MainParam)UnityEngine.Random.Range( 0, 5 );
+            MainParam param = (MainParam)UnityEngine.Random.Range( 0, MainParamExt.Count );
             if ( param == skillParams[0] )
             {
                 continue;
@@ -137,7 +137,7 @@ public class ParamMaker
     {
         while ( true )
         {
-            MainParam param = (MainParam)UnityEngine.Random.Range( 0, 5 );
+            MainParam param = (MainParam)UnityEngine.Random.Range( 0, MainParamExt.Count );
             if ( param == skillParams[0] )
             {
                 continue;
@@ -310,11 +310,10 @@ public class ParamMaker
         CharacterParams[] paramsList = new CharacterParams[ParamData.battleCharactersNum];
 
         //PCの分
-        paramsList[0] = GetPcParams();
+        paramsList[(int)AllCharacterList.PC] = GetPcParams();
 
         //ボスたちの分
-        MainParam[] maxParams = new MainParam[8];
-        maxParams = GetMaxParamArray();
+        MainParam[] maxParams = GetMaxParamArray();
 
         for ( int i = 1; i < 9; i ++ )
         {
@@ -333,25 +332,25 @@ public class ParamMaker
             paramsList[i] = param;
         }
 
-        CharacterParams param_11 = GetNumSettedBossParams( 8, maxParams[7] );
-        SetSkills( 7, param_11 );
-        paramsList[12] = param_11;
+        CharacterParams heroinParams = GetNumSettedBossParams( 8, maxParams[7] );
+        SetSkills( 7, heroinParams );
+        paramsList[(int)AllCharacterList.HEROIN] = heroinParams;
 
-        CharacterParams param_12 = GetNumSettedBossParams( 8, maxParams[7] );
-        SetSkills( 7, param_12 );
-        paramsList[13] = param_12;
+        CharacterParams matsuriParams = GetNumSettedBossParams( 8, maxParams[7] );
+        SetSkills( 7, matsuriParams );
+        paramsList[(int)AllCharacterList.MATSURI] = matsuriParams;
 
         return paramsList;
     }
 
     private static CharacterParams GetUpdateBossParams( CharacterParams baseParams, int bossIndex )
     {
-        int power = ( 11 - bossIndex ) + 3;
-        int totalPowValue = baseParams.GetMainParamNum( MainParam.Power ) + power;
-        int totalTecValue = baseParams.GetMainParamNum( MainParam.Tec ) + power;
-        int totalSpeValue = baseParams.GetMainParamNum( MainParam.Speed ) + power;
-        int totalTghValue = baseParams.GetMainParamNum( MainParam.Tough ) + power;
-        int totalMtlValue = baseParams.GetMainParamNum( MainParam.Mental ) + power;
+        int bonus = ( 11 - bossIndex ) + 3;
+        int totalPowValue = baseParams.GetMainParamNum( MainParam.Power ) + bonus;
+        int totalTecValue = baseParams.GetMainParamNum( MainParam.Tec ) + bonus;
+        int totalSpeValue = baseParams.GetMainParamNum( MainParam.Speed ) + bonus;
+        int totalTghValue = baseParams.GetMainParamNum( MainParam.Tough ) + bonus;
+        int totalMtlValue = baseParams.GetMainParamNum( MainParam.Mental ) + bonus;
 
         CharacterParams param = new CharacterParams( totalPowValue, totalTecValue, totalSpeValue, totalTghValue, totalMtlValue );
 
@@ -364,10 +363,10 @@ public class ParamMaker
                 continue;
             }
 
-            Skill set = new Skill( skill );
-            set.level = 3;
+            Skill upgradedSkill = new Skill( skill );
+            upgradedSkill.level = 3;
 
-            param.skills[i] = set;
+            param.skills[i] = upgradedSkill;
         }
 
         return param;
@@ -386,7 +385,7 @@ public class ParamMaker
 
         do
         {
-            min = (MainParam)UnityEngine.Random.Range(0, 5);
+            min = (MainParam)UnityEngine.Random.Range(0, MainParamExt.Count);
         } while (max == min);
 
         int totalPowValue = min == MainParam.Power ? powNum : powNum - 1;
