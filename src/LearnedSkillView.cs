@@ -23,7 +23,7 @@ public class LearnedSkillView : MonoBehaviour {
         }
         for (int i = 0; i < skills.Length; i++) {                   
             GameObject skillSetItemPrefab = Resources.Load<GameObject> (skillSetItemPath);
-            GameObject skillSetItem = Instantiate (skillSetItemPrefab, itemContentObject.transform.position, Quaternion.identity) as GameObject;
+            GameObject skillSetItem = Instantiate (skillSetItemPrefab, itemContentObject.transform.position, Quaternion.identity);
             skillSetItem.transform.SetParent (itemContentObject.transform, false);
             SkillSetItem skillSetItemData = skillSetItem.GetComponent<SkillSetItem> ();
             // Learned items get number 5, outside the equip slot indices used by SkillSetWindow.

@@ -30,7 +30,7 @@ public class SkillMenu : MonoBehaviour {
 		}
 		for (int i = 0; i < skills.Count; i++) {						
 			GameObject skillItemPrefab = Resources.Load<GameObject> (skillItemPath);
-			GameObject skillItem = Instantiate (skillItemPrefab, scrollContentObject.transform.position, Quaternion.identity) as GameObject;
+			GameObject skillItem = Instantiate (skillItemPrefab, scrollContentObject.transform.position, Quaternion.identity);
 			skillItem.transform.SetParent (scrollContentObject.transform, false);
 			SkillItem item = skillItem.GetComponent<SkillItem> ();
 			item.InitWithSkill (skills[i]);

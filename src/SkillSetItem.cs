@@ -54,7 +54,7 @@ public class SkillSetItem : MonoBehaviour {
 	/// Equip slots unequip on tap; learned entries equip into the first free slot.
 	/// </summary>
 	public void OnTap() {
-		if ((int)itemType == (int)SetSkillItemType.SetItem) {
+		if (itemType == SetSkillItemType.SetItem) {
 			var skillSetWindow = FindObjectOfType (typeof(SkillSetWindow)) as SkillSetWindow;
 			skillSetWindow.DeleteSkill (setItemNum);
 		} else {

@@ -19,8 +19,7 @@ public class SkillSetWindow : MonoBehaviour {
 		for (int i = 0; i < setItems.Length; i++) {
 			if (pcParam.skills [i] != null) {
 				if (pcParam.skills[i].action != ActionList.None) {
-					Skill tmpSkill = pcParam.skills [i];
-					setItems [i].Init (tmpSkill , SetSkillItemType.SetItem, i);
+					setItems [i].Init (pcParam.skills [i], SetSkillItemType.SetItem, i);
 				}
 			}		
 		}

@@ -93,8 +93,8 @@ public class TipsManager : MonoBehaviour {
 	public void SetTips(TrainingMenu menu, bool showOnce = false) {
 		SetTips (menu.GetTips (), showOnce);
 	}
-	public void SetTurnTips(TurnTips menu, bool showOnce = false) {
-		SetTips (menu.GetTips (), showOnce);
+	public void SetTurnTips(TurnTips turnTips, bool showOnce = false) {
+		SetTips (turnTips.GetTips (), showOnce);
 	}
 
 	public void SetTipsOnce(string[] setStrings) {

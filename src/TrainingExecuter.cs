@@ -157,7 +157,7 @@ public class TrainingExecuter : MonoBehaviour
             {
                 GameObject generalCanvas = gameManager.getGeneralCanvas();
                 TrainingGameover gameOverInstance = Instantiate(gameOver, generalCanvas.gameObject.transform, false);
-                SoundManager.instance.PlaySE(global::SeBattleList.Agree);
+                SoundManager.instance.PlaySE(SeBattleList.Agree);
 
                 // Polls every frame until the dialog reports either choice.
                 yield return new WaitUntil(() =>
@@ -188,7 +188,7 @@ public class TrainingExecuter : MonoBehaviour
             // A negative downHp (rest or down) makes this a recovery; reaching 0 HP sets downFlag,
             // which forces Down on the next day.
             SubHp(downHp);
-            SetExp(downExp);
+            SubExp(downExp);
 
             yield return new WaitForSeconds(WaitTraining);
 
@@ -197,11 +197,11 @@ public class TrainingExecuter : MonoBehaviour
             statusWindowManager.ResetPcWindow();
             if ( ( menu == TrainingMenu.Rest ) || ( menu == TrainingMenu.Down ))
             {
-                SoundManager.instance.PlaySE(global::SeBattleList.HpRecover);
+                SoundManager.instance.PlaySE(SeBattleList.HpRecover);
             } else
             {
-                SoundManager.instance.PlaySE(global::SeBattleList.Attack1);
-                SoundManager.instance.PlaySE(global::SeBattleList.Attack2);
+                SoundManager.instance.PlaySE(SeBattleList.Attack1);
+                SoundManager.instance.PlaySE(SeBattleList.Attack2);
             }
 
             yield return new WaitForSeconds(WaitAddTp);
@@ -253,20 +253,20 @@ public class TrainingExecuter : MonoBehaviour
         }
 
         //スキルを実行したい時
-        Skill paramS = paramData.GetPcSkill(menu);
-        if (paramS.level >= 3)
+        Skill skill = paramData.GetPcSkill(menu);
+        if (skill.level >= 3)
         {
             return TrainingMenu.Rest;
         }
 
         //必要なパラメータを算出
-        int requirePara = paramS.GetRequireParamNum();
+        int requireParamNum = skill.GetRequireParamNum();
 
         //必要な訓練項目以上持っているか確認
-        MainParam mainPara = paramS.param;
-        int pcParam = pcParams.GetMainParamNum(mainPara);
+        MainParam mainParam = skill.param;
+        int pcParamNum = pcParams.GetMainParamNum(mainParam);
 
-        if (pcParam < requirePara)
+        if (pcParamNum < requireParamNum)
         {
             //訓練できなければ休憩
             return TrainingMenu.Rest;
@@ -321,13 +321,13 @@ public class TrainingExecuter : MonoBehaviour
     /// </summary>
     private void CountUpDate()
     {
-        int type = (int)weekDay;
-        type = (weekDay == WeekDay.Sun) ? 0 : type + 1;
-        weekDay = (WeekDay)type;
+        int dayIndex = (int)weekDay;
+        dayIndex = (weekDay == WeekDay.Sun) ? 0 : dayIndex + 1;
+        weekDay = (WeekDay)dayIndex;
         gameData.days = gameData.days - 1;
         // Repeats the assignment made above through the weekDay property; both write the same
         // field.
-        gameData.weekDay = (WeekDay)type;
+        gameData.weekDay = (WeekDay)dayIndex;
     }
 
     private IndicatorValue ExecMenu(TrainingMenu menu)
@@ -453,17 +453,17 @@ public class TrainingExecuter : MonoBehaviour
         float judgeTp = Judge.JudgeTp(10);
         // Equals 1 + (level - 1) * TpRateBase; Rest and Down pass level 0, which gives 0.89.
         float rateLv = value.level * TpRateBase - TpRateBase + 1;
-        int rate = (int)(judgeTp * rateLv);
+        int gainTp = (int)(judgeTp * rateLv);
 
-        addedValue.tp += rate;
-        bool lvUp = paramData.AddTp(menu, rate);
+        addedValue.tp += gainTp;
+        bool lvUp = paramData.AddTp(menu, gainTp);
 
         if (lvUp)
         {
             addedValue.level += 1;
             addedValue.tp = 0;
             effectController.PlayTrainingEffect(BattleEffect.LevleUp);
-            SoundManager.instance.PlaySE(global::SeBattleList.DamageAttackFin);
+            SoundManager.instance.PlaySE(SeBattleList.DamageAttackFin);
         }
         return addedValue;
     }
@@ -502,7 +502,7 @@ public class TrainingExecuter : MonoBehaviour
     /// </summary>
     private bool HeroinVisible()
     {
-        return (38) > (int)storyData.GetStoryFlagDataIndex();
+        return (int)StoryFlagDataIndex.m38 > (int)storyData.GetStoryFlagDataIndex();
     }
 
     private void AddHp(int addHp)
@@ -539,7 +539,7 @@ public class TrainingExecuter : MonoBehaviour
         statusWindowManager.SetPcHp(changedHp, hpRate);
     }
 
-    private void SetExp(int downExp)
+    private void SubExp(int downExp)
     {
         // AddExp gets a negative amount; the returned total is used for the gauge.
         int changedExp = paramData.AddExp(-downExp);

@@ -42,7 +42,7 @@ public class TrainingGameover : MonoBehaviour
 
     public void ShowAds()
     {
-        soundManager.PlaySE(global::SeBattleList.Agree);
+        soundManager.PlaySE(SeBattleList.Agree);
         StartCoroutine(RunShowAds());
     }
 
@@ -63,7 +63,7 @@ public class TrainingGameover : MonoBehaviour
 
     public void GotoTitle()
     {
-        soundManager.PlaySE(global::SeBattleList.Agree);
+        soundManager.PlaySE(SeBattleList.Agree);
         GameManager gameManager = GameObject.FindObjectOfType(typeof(GameManager)) as GameManager;
         // Saves to slot 0 before leaving; the caller performs the actual title transition.
         DataManager.GetInstance().SaveData(0);

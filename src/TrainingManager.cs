@@ -154,7 +154,7 @@ public class TrainingManager : MonoBehaviour
             GameManager gameManager = GameObject.FindObjectOfType(typeof(GameManager)) as GameManager;
             GameObject generalCanvas = gameManager.getGeneralCanvas();
             TrainingGameover gameOverInstance = Instantiate(gameOver, generalCanvas.gameObject.transform, false);
-            SoundManager.instance.PlaySE(global::SeBattleList.Agree);
+            SoundManager.instance.PlaySE(SeBattleList.Agree);
 
             yield return new WaitUntil(() =>
             {

@@ -4,11 +4,11 @@ public static class TrainingMenuExt
 	public static MainParam GetMainParam(this TrainingMenu menu)
 	{
 		// Only menus 0 to 4 raise a stat; every later menu, skills and rest alike, maps to None.
-		if (5 <= (int)menu) return MainParam.None;
+		if (MainParamExt.Count <= (int)menu) return MainParam.None;
 
 		// Order must follow the first five TrainingMenu values; a negative menu value would index
 		// out of range.
-		MainParam[] doings =
+		MainParam[] mainParams =
 		{
 			MainParam.Power,
 			MainParam.Tec,
@@ -17,7 +17,7 @@ public static class TrainingMenuExt
 			MainParam.Mental,
 		};
 
-		return doings[(int)menu];
+		return mainParams[(int)menu];
 	}
 
 	// メニューからスキルパターンを取得
@@ -179,15 +179,15 @@ public static class TrainingMenuExt
 	// パラメータ強化メニューか？
 	public static bool IsParamMenu(this TrainingMenu menu)
 	{
-		return (int)menu <= 4;
+		return menu <= TrainingMenu.Mental;
 	}
 
 	// スキルセット強化メニューか？
 	public static bool IsSkillMenu(this TrainingMenu menu)
 	{
-		if ((int)menu <= 4) return false;
+		if (menu <= TrainingMenu.Mental) return false;
 		// Skill menus are 5 to 20, the same span that has non-None entries in the skill table.
-		if ((int)menu < 21) return true;
+		if (menu < TrainingMenu.Rest) return true;
 
 		return false;
 	}
@@ -195,8 +195,8 @@ public static class TrainingMenuExt
 	// “休”または“ダウン”メニューか？
 	public static bool IsRestOrDown(this TrainingMenu menu)
 	{
-		// Covers 21 and above, except None.
-		return 21 <= (int)menu && menu != TrainingMenu.None;
+		// Covers Rest and above, except None.
+		return TrainingMenu.Rest <= menu && menu != TrainingMenu.None;
 	}
 
 	// “休”メニューか？

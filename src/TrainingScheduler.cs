@@ -78,18 +78,18 @@ public class TrainingScheduler : MonoBehaviour {
 
     // 経験値が0になる場合
     private bool IsExpZero(TrainingMenu menu) {
-        int diff = trainingManager.GetDownExp(menu);
+        int menuExp = trainingManager.GetDownExp(menu);
         // Experience left after all scheduled menus and this one. With exp 10, scheduled cost 6
         // and menu cost 5, this is -1 and the menu is refused; exactly 0 is allowed.
-        int schExp = GetTraingScheduleExp() - diff;
-        if(0 <= schExp) {
+        int remainExp = GetRemainExp() - menuExp;
+        if(0 <= remainExp) {
             return false;
         }
         tipsManager.SetTips(TrainingTips.ScheduleExpZero, true);
         return true;
     }
 
-    private int GetTraingScheduleExp() {
+    private int GetRemainExp() {
         int remain = paramData.exp;
         for(int i = 0; i < trainingSchedule.Count; i++) {
             remain = remain - trainingManager.GetDownExp(trainingSchedule[i]);
