@@ -47,8 +47,7 @@ public class Common {
 
 		Rect rect = new Rect( 0, 0, texture.width, texture.height );
 
-		Sprite sprite = Sprite.Create( texture, rect, Vector2.zero );
-		return sprite;
+		return Sprite.Create( texture, rect, Vector2.zero );
 	}
 
 	public static bool IsWeekEnd() {

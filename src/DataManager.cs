@@ -33,8 +33,7 @@ public class DataManager {
 		this.trainingData = saveData.trainingData;
 	}
 	public SaveData GetLoadData(int dataNum) {
-		SaveData saveData = SaveDataReader.Read(dataNum);
-		return saveData;
+		return SaveDataReader.Read(dataNum);
 	}
 	public void SaveData(int dataNum) {
 		SaveData saveData = new SaveData(this);

@@ -104,7 +104,7 @@ public class Ending : MonoBehaviour {
 		this.endingCloud.cleanText ();
 
 		// The one shot here is the closing one, paired with the last role.
-		int setIndex = Roles.Length - 1;
+		int lastRoleIndex = Roles.Length - 1;
 
 		// 最後構わずにクリア扱いです
 		GeneralData.GetInstance().allClearedOnce = true;
@@ -119,7 +119,7 @@ public class Ending : MonoBehaviour {
 		forRolling.background = BackGroundSprites.BackGrounds.Party;
 		forRolling.right = AllCharacterList.HEROIN_END;
 		forRolling.left = AllCharacterList.PC_END;
-		forRolling.roleStr = Roles [setIndex];
+		forRolling.roleStr = Roles [lastRoleIndex];
 		forRolling.nameStr = "For Playing!";
 		// end is true, so RunSet returns with both characters still on screen for the ending
 		// animations.

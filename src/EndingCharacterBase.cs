@@ -47,7 +47,7 @@ public class EndingCharacterBase : MonoBehaviour {
 
 		Image prefab = animationCharacters.GetCharacter( character );
 
-		characterImage = Instantiate( prefab, this.transform, false ) as Image;
+		characterImage = Instantiate( prefab, this.transform, false );
 
 		imageAnimator = characterImage.gameObject.GetComponent<Animator>();
 

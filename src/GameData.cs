@@ -14,7 +14,7 @@ public class GameData {
 	}
 	public void AddWeekDay() {
 		int weekDayNumber = (int)weekDay;
-		if (6 <= weekDayNumber) {
+		if ((int)WeekDay.Sun <= weekDayNumber) {
 			weekDay = WeekDay.Mon;
 			return;
 		}

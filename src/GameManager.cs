@@ -368,7 +368,7 @@ public class GameManager : MonoBehaviour {
 			trainingManager.StartTraining ();
 			// On Saturday at story index 7 the shutter stays closed and the earlier screens are
 			// left in place.
-			if (storyData.storyFlagDataIndex == 7 && gameData.weekDay == WeekDay.Sat) {
+			if (storyData.storyFlagDataIndex == (int)StoryFlagDataIndex.m7 && gameData.weekDay == WeekDay.Sat) {
 				yield break;
 			}
 			shutter.Open ();
@@ -422,8 +422,7 @@ public class GameManager : MonoBehaviour {
 			storyObjectInstance.transform.SetParent(sceneObjects.transform, false);
 
 			StoryManager storyManager = FindObjectOfType (typeof(StoryManager)) as StoryManager;
-			IEnumerator runStory = storyManager.RunStory (title, battleType, fromBattle, index);
-			StartCoroutine(runStory);
+			StartCoroutine(storyManager.RunStory (title, battleType, fromBattle, index));
 
 			yield return new WaitForSeconds (0.1f);
 

@@ -13,8 +13,7 @@ public class GeneralData :MonoBehaviour {
 
 	GeneralData() { 
 		if (File.Exists(SaveDataBase.generalDataPath)) {
-            GeneralData generalData = GeneralDataReader.Read();
-			instance = generalData;
+			instance = GeneralDataReader.Read();
 			return;
 		}
         this.paidForLatterHalf = false;

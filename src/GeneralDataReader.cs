@@ -16,18 +16,18 @@ using UnityEngine;
         using FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read);
         BinaryReader binaryReader = new BinaryReader(fileStream);
 
-        int keyLength = binaryReader.ReadInt32();
-        byte[] encryptedKey = binaryReader.ReadBytes(keyLength);
+        int ivLength = binaryReader.ReadInt32();
+        byte[] iv_bytes = binaryReader.ReadBytes(ivLength);
 
         int dataLength = binaryReader.ReadInt32();
         byte[] encryptedData = binaryReader.ReadBytes(dataLength);
 
         fileStream.Close();
 
-        string base64key = Encoding.UTF8.GetString(encryptedKey);
+        string iv = Encoding.UTF8.GetString(iv_bytes);
 
         byte[] packedData;
-        DecryptAES(encryptedData, base64key, out packedData);
+        DecryptAES(encryptedData, iv, out packedData);
         Debug.Log("load gen file successs.");
         return packer.Unpack<GeneralData>(packedData);
     }

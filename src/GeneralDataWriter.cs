@@ -13,18 +13,18 @@ public class GeneralDataWriter : SaveDataBase {
         byte[] packedData = packer.Pack(generalData);
 
         //暗号化
-        string base64key;
+        string iv;
         byte[] encryptedData;
-        EncryptAES(packedData, out base64key, out encryptedData);
+        EncryptAES(packedData, out iv, out encryptedData);
 
-        byte[] encryptedKey = Encoding.UTF8.GetBytes(base64key);
+        byte[] iv_bytes = Encoding.UTF8.GetBytes(iv);
 
         string path = generalDataPath;
         using FileStream fileStream = new FileStream(path, FileMode.Create, FileAccess.Write);
         BinaryWriter binaryWriter = new BinaryWriter(fileStream);
 
-        binaryWriter.Write(encryptedKey.Length);
-        binaryWriter.Write(encryptedKey);
+        binaryWriter.Write(iv_bytes.Length);
+        binaryWriter.Write(iv_bytes);
 
         binaryWriter.Write(encryptedData.Length);
         binaryWriter.Write(encryptedData);

@@ -25,7 +25,7 @@ public class MenuManager : MonoBehaviour {
 	public void InitStartTraining () {
 		ShowTabs ();
 		dataWindow.Init ();
-		menues [0].gameObject.SetActive (true);
+		menues [(int)TrainingMode.Training].gameObject.SetActive (true);
 		paramMenu.ResetItems ();		
 	}
 

@@ -128,16 +128,16 @@ public class SaveDataBase
 		byte[] iv_bytes = Encoding.UTF8.GetBytes(iv);
 
 		// init decrypt
-		ICryptoTransform encryptor = rm.CreateDecryptor(key, iv_bytes);
+		ICryptoTransform decryptor = rm.CreateDecryptor(key, iv_bytes);
 
 		// decrypt
-		using (MemoryStream msEncrypt = new MemoryStream(src)) {
+		using (MemoryStream msDecrypt = new MemoryStream(src)) {
 			// Reads until the stream ends, since one Read call may stop before the last block; dst
 			// keeps trailing zero bytes after the plaintext.
-			using (CryptoStream csEncrypt = new CryptoStream(msEncrypt, encryptor, CryptoStreamMode.Read)) {
+			using (CryptoStream csDecrypt = new CryptoStream(msDecrypt, decryptor, CryptoStreamMode.Read)) {
 				// 復号した内容を読む
 				int read = 0, n;
-				while (read < src.Length && (n = csEncrypt.Read(dst, read, src.Length - read)) > 0) {
+				while (read < src.Length && (n = csDecrypt.Read(dst, read, src.Length - read)) > 0) {
 					read += n;
 				}
 			}

@@ -19,7 +19,7 @@ public class SaveDataReader : SaveDataBase
 		using var fs = new FileStream(path, FileMode.Open, FileAccess.Read);
 		var reader = new BinaryReader(fs);
 		byte[] iv_bytes;
-		byte[] encyrptData;
+		byte[] encryptedData;
 		{
 			int length;
 
@@ -29,7 +29,7 @@ public class SaveDataReader : SaveDataBase
 
 			// 暗号データ取得
 			length = reader.ReadInt32();
-			encyrptData = reader.ReadBytes(length);
+			encryptedData = reader.ReadBytes(length);
 		}
 		fs.Close();
 
@@ -37,7 +37,7 @@ public class SaveDataReader : SaveDataBase
 		byte[] decryptedData;
 		// The IV is stored as UTF-8 text and turned back into the same string before decrypting.
 		string iv = Encoding.UTF8.GetString(iv_bytes);
-		SaveDataBase.DecryptAES(encyrptData, iv, out decryptedData);
+		SaveDataBase.DecryptAES(encryptedData, iv, out decryptedData);
 		return packer.Unpack<SaveData>(decryptedData);
 	}
 }

@@ -9,14 +9,14 @@ public class SaveDataWriter : SaveDataBase
 	/// Overwrites the slot file with a new random IV on each save. The write order has to match
 	/// SaveDataReader.Read.
 	/// </summary>
-	public static void Write(SaveData gameData, int dataNum)
+	public static void Write(SaveData saveData, int dataNum)
 	{
-		var SD = packer.Pack(gameData);
+		var packedData = packer.Pack(saveData);
 
 		// 暗号文作成
 		string iv;
 		byte[] encryptedBytes;
-		SaveDataBase.EncryptAES(SD, out iv, out encryptedBytes);
+		SaveDataBase.EncryptAES(packedData, out iv, out encryptedBytes);
 		byte[] iv_bytes = Encoding.UTF8.GetBytes(iv);
 
 		// ファイルに書く確認

@@ -2,6 +2,6 @@ public class StaticValues {
 	/// <summary>
 	/// Counts of main and sub parameters per character.
 	/// </summary>
-	public static int mainParamNum = 5;
-	public static int subParamNum = 9;
+	public static int mainParamNum = MainParamExt.Count;
+	public static int subParamNum = SubParamsExt.Count;
 }

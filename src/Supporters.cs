@@ -55,9 +55,9 @@ public class Supporters : MonoBehaviour {
 		yield return new WaitUntil( () => true == tapped );
 	}
 
-	void showSupporter( GameObject obj ) {
-		obj.gameObject.SetActive( true );
-		Animator anim = obj.gameObject.GetComponent<Animator>();
+	void showSupporter( GameObject supporter ) {
+		supporter.gameObject.SetActive( true );
+		Animator anim = supporter.gameObject.GetComponent<Animator>();
 		anim.Play( "SupportersFadeIn", 0 );
 	}
 
