@@ -18,8 +18,8 @@ internal static class StoryEffectExt {
 	}
 
 	/// <summary>
-	/// Does not replace Enum.ToString; GetPath calls the extension method explicitly. An
-	/// out-of-range value gives an empty name, so the path becomes just the directory.
+	/// Does not replace Enum.ToString: GetPath gets the enum's own name, which C# picks over this
+	/// extension. An out-of-range value gives an empty name here.
 	/// </summary>
 	public static string ToString(this StoryEffect effect)
 	{
