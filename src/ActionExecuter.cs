@@ -279,7 +279,7 @@ public class ActionExecuter : MonoBehaviour {
 		if (attackData.isHit(attackCountIndex)) {
 			yield return StartCoroutine (EnumHitAttack (attackData, attackCountIndex));
 		} else {
-			yield return StartCoroutine (EnumGurad (attackData));
+			yield return StartCoroutine (EnumGuard (attackData));
 		}
 
 	}
@@ -324,7 +324,7 @@ public class ActionExecuter : MonoBehaviour {
 		if(attackData.isHit(attackCountIndex)){
 			yield return StartCoroutine (EnumHitCriticalAttack (attackData, attackCountIndex));
 		} else {
-			yield return StartCoroutine (EnumGurad (attackData));
+			yield return StartCoroutine (EnumGuard (attackData));
 		}
 	}
 
@@ -379,7 +379,7 @@ public class ActionExecuter : MonoBehaviour {
 
 		} else {
 			//ガード時
-			yield return StartCoroutine (EnumGurad (attackData));
+			yield return StartCoroutine (EnumGuard (attackData));
 		}
 
 		yield return new WaitForSeconds (0.05f);
@@ -461,11 +461,11 @@ public class ActionExecuter : MonoBehaviour {
 		} else {
 			// Yields the enumerator directly instead of StartCoroutine; Unity still runs it as a
 			// nested step.
-			yield return EnumGurad (attackData);
+			yield return EnumGuard (attackData);
 		}
 	}
 
-	private IEnumerator EnumGurad(AttackData data){
+	private IEnumerator EnumGuard(AttackData data){
 		data.targetBase.Play (BattleAnimation.Guard);
 		PlaySE (SeBattleList.Guard);
 		PlayEffect (BattleEffect.Guard, data.target);

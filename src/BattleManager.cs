@@ -38,7 +38,7 @@ public class BattleManager : MonoBehaviour {
     }
     private ActionManager actionManager;
     private ActionExecuter actionExecuter;
-    private StatusWindowManager statusWindowManger;
+    private StatusWindowManager statusWindowManager;
     private BattleDataManager battleDataManager;
     private EffectController effectController;
     private TipsManager tipsManager;
@@ -69,7 +69,7 @@ public class BattleManager : MonoBehaviour {
         actionManager = FindObjectOfType(typeof(ActionManager)) as ActionManager;
         actionExecuter = FindObjectOfType(typeof(ActionExecuter)) as ActionExecuter;
         battleDataManager = FindObjectOfType(typeof(BattleDataManager)) as BattleDataManager;
-        statusWindowManger = FindObjectOfType(typeof(StatusWindowManager)) as StatusWindowManager;
+        statusWindowManager = FindObjectOfType(typeof(StatusWindowManager)) as StatusWindowManager;
         effectController = FindObjectOfType(typeof(EffectController)) as EffectController;
         tipsManager = FindObjectOfType(typeof(TipsManager)) as TipsManager;
         adsManager = FindObjectOfType(typeof(AdsManager)) as AdsManager;
@@ -161,7 +161,7 @@ public class BattleManager : MonoBehaviour {
         // health.
         var allResult = GetAllResult();
         battleDataManager.ResetParams();
-        statusWindowManger.Reset();
+        statusWindowManager.Reset();
         if(storyData.GetStoryFlagDataIndex() == StoryFlagDataIndex.SCENE_4_8 && battleData.battleType == BattleType.Challenge)
         {
             battleDataManager.ResetPcParams();
@@ -413,7 +413,7 @@ public class BattleManager : MonoBehaviour {
             }
             if (battleData.battleType == BattleType.Challenge && oneBattleEnd)
             {
-                yield return StartCoroutine(EnumSetNextButtle());
+                yield return StartCoroutine(EnumSetNextBattle());
             }
             yield return StartCoroutine(EnumTurnEnd());
         }
@@ -558,7 +558,7 @@ public class BattleManager : MonoBehaviour {
     /// Between chained enemies the player gets a quarter of max health back, e.g. 25 of a max of
     /// 100 (integer division).
     /// </summary>
-    private IEnumerator EnumSetNextButtle()
+    private IEnumerator EnumSetNextBattle()
     {
         if (actionDataList.Count > 0)
         {
@@ -583,11 +583,11 @@ public class BattleManager : MonoBehaviour {
     private IEnumerator EnumTurnEnd()
     {
         // The short wait is added only when at least one side actually recovered health.
-        bool hpRecoberFlag = false;
-        hpRecoberFlag = RecoverHpTurnEnd(TargetCharacters.Player);
-        hpRecoberFlag |= RecoverHpTurnEnd(TargetCharacters.Enemy);
+        bool hpRecoverFlag = false;
+        hpRecoverFlag = RecoverHpTurnEnd(TargetCharacters.Player);
+        hpRecoverFlag |= RecoverHpTurnEnd(TargetCharacters.Enemy);
 
-        if(hpRecoberFlag)
+        if(hpRecoverFlag)
         {
             yield return new WaitForSeconds(0.3f);
         }
@@ -638,7 +638,7 @@ public class BattleManager : MonoBehaviour {
     private void GainTurnCount(TargetCharacters target)
     {
         var characterParams = GetBattleParams(target);
-        var statusWindow = statusWindowManger.GetWindow(target);
+        var statusWindow = statusWindowManager.GetWindow(target);
         characterParams.GainTurnCount();
         statusWindow.Reset(characterParams);
     }
@@ -646,7 +646,7 @@ public class BattleManager : MonoBehaviour {
     private void GameOver()
     {
         battleData.gameOverd = true;
-        statusWindowManger.SetWindowVisible(false);
+        statusWindowManager.SetWindowVisible(false);
         gameOver.gameObject.SetActive(true);
         // Without a ready advert the retry button is disabled and shows a wait message instead.
         if(!adsManager.isAdsReady())
@@ -712,7 +712,7 @@ public class BattleManager : MonoBehaviour {
 
         actionDataList.Clear();
         battleDataManager.ResetParams();
-        statusWindowManger.Reset();
+        statusWindowManager.Reset();
         // Clears the experience from the lost attempt so a retry earns only its own.
         allExp = 0;
         gameData.downFlag = false;
@@ -738,7 +738,7 @@ public class BattleManager : MonoBehaviour {
         }
         else if (battleData.battleType == BattleType.Challenge)
         {
-            result = GetBattleReusltChallenge();
+            result = GetBattleResultChallenge();
         }
 
         battleData.battleResults.Add(result);
@@ -775,7 +775,7 @@ public class BattleManager : MonoBehaviour {
         result.exp = exp;
         return result;
     }
-    private BattleResult GetBattleReusltChallenge()
+    private BattleResult GetBattleResultChallenge()
     {
         float enemyDamageRate = 1 - enemyParams.GetHpRate();
         int exp = GetChallengeExp(enemyDamageRate) + turnCount /4 ;

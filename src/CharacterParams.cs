@@ -442,7 +442,7 @@ public class CharacterParams
         this.subParams[(int)SubParam.Sp] = value;
     }
 
-    public int GetReauriedTp( TrainingMenu menu )
+    public int GetRequiredTp( TrainingMenu menu )
     {
         if ( menu.IsParamMenu() )
         {

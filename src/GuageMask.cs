@@ -18,7 +18,7 @@ public class GuageMask : MonoBehaviour {
 		rect = GetComponent<RectTransform>(); 
 		guageRect = guage.GetComponent<RectTransform>(); 
 		// A zero value means the field is not captured yet. Without this check a later Start would
-		// overwrite the values that ChageWidth already took.
+		// overwrite the values that ChangeWidth already took.
 		if (Vector2.zero == originSizeDelta) {
 			originSizeDelta = new Vector2 (rect.sizeDelta.x, rect.sizeDelta.y);
 		}
@@ -36,7 +36,7 @@ public class GuageMask : MonoBehaviour {
 	/// widthRate 0.5 halves the original width. It can run before Start, so the fields are filled
 	/// lazily here.
 	/// </summary>
-	public void ChageWidth (float widthRate) {
+	public void ChangeWidth (float widthRate) {
 		if (null == rect) {
 			rect = GetComponent<RectTransform>(); 
 		}

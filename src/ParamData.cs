@@ -115,7 +115,7 @@ using System.Collections.Generic;
             return true;
             
         }
-        public bool CheckLernableSkill(TrainingMenu menu) {
+        public bool CheckLearnableSkill(TrainingMenu menu) {
             Skill skill = GetPcSkill(menu);
             int learnNum = skill.learnParams[skill.level];
             MainParam param = skill.param;

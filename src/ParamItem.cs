@@ -30,7 +30,7 @@ public class ParamItem : MonoBehaviour {
 		int tp = param.tp;
 		tpText.text = tp + "/" + requireTp;
 
-		mask.ChageWidth ((float)tp/(float)requireTp);
+		mask.ChangeWidth ((float)tp/(float)requireTp);
 	}
 
 	/// <summary>

@@ -33,7 +33,7 @@ public class SkillItem : MonoBehaviour {
 			maskNum = 1;
 		}
 		
-		mask.ChageWidth (maskNum);
+		mask.ChangeWidth (maskNum);
 		title.text = skill.action.GetTitle ();		
 		string path = ActionListExt.GetTrainingMenu (skill.action).GetIconPath ();
 

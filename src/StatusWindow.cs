@@ -168,20 +168,20 @@ public class StatusWindow : MonoBehaviour {
     {
         Common.LogCurrentMethod();
         expText.text = expValue.ToString();
-        expMask.ChageWidth(maskWidthRate);
+        expMask.ChangeWidth(maskWidthRate);
     }
 
     public void ChangeHp(int hpValue, float maskWidthRate)
     {
         Common.LogCurrentMethod();
         paramTexts[(int)SubParam.HP].text = hpValue.ToString();
-        hpMask.ChageWidth(maskWidthRate);
+        hpMask.ChangeWidth(maskWidthRate);
     }
 
     public void ChangeSp(int spValue, float maskWidthRate)
     {
         Common.LogCurrentMethod();
         paramTexts[(int)SubParam.SP].text = spValue.ToString();
-        spMask.ChageWidth(maskWidthRate);
+        spMask.ChangeWidth(maskWidthRate);
     }
 }

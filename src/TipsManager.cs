@@ -24,7 +24,7 @@ public class TipsManager : MonoBehaviour {
 	static float waitPerChar = 0.05f;
 	static float waitPerLine = 0.2f;
 	static float waitPerPaging = 0.5f;
-	static float waitPerReflesh = 0.8f;
+	static float waitPerRefresh = 0.8f;
 
 	IEnumerator coroutineShow;
 	IEnumerator coroutinePaging;
@@ -119,7 +119,7 @@ public class TipsManager : MonoBehaviour {
 				yield return StartCoroutine (coroutineLine);
 			}
 			// After 0.8 s the whole set repeats unless it is shown once.
-			yield return new WaitForSeconds (waitPerReflesh);
+			yield return new WaitForSeconds (waitPerRefresh);
 			if (showOnce) {
 				yield break;
 			}

@@ -73,7 +73,7 @@ public class TrainingIndicator : MonoBehaviour
     /// </summary>
     public void SetValue(IndicatorValue value)
     {
-        mask.ChageWidth((float)value.tp / (float)value.requireTp);
+        mask.ChangeWidth((float)value.tp / (float)value.requireTp);
         levelText.text = "LV " + value.level.ToString();
         tpText.text = value.tp.ToString() + "/" + value.requireTp.ToString();
     }
