@@ -4,7 +4,7 @@ public static class TrainingMenuExt
 	public static MainParam GetMainParam(this TrainingMenu menu)
 	{
 		// Only menus 0 to 4 raise a stat; every later menu, skills and rest alike, maps to None.
-		if (MainParamExt.Count <= (int)menu) return MainParam.None;
+		if (TrainingMenu.Mental < menu) return MainParam.None;
 
 		// Order must follow the first five TrainingMenu values; a negative menu value would index
 		// out of range.
